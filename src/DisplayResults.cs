@@ -166,7 +166,7 @@ public class DisplayResults : MonoBehaviour
 
     public void RetryRace()
     {
-        if (GameState.currentRace.type == RaceType.TRACK ||
+        if (GameState.currentRace.type == RaceType.SINGLE ||
             GameState.currentRace.type == RaceType.CHAMPIONSHIP ||
             GameState.currentRace.type == RaceType.HIREDGUN ||
             GameState.currentRace.type == RaceType.SPONSORSHIP)
@@ -451,7 +451,7 @@ public class DisplayResults : MonoBehaviour
 
         sendRep.gameObject.SetActive(false);
 
-        if (GameState.currentRace.type == RaceType.TRACK ||
+        if (GameState.currentRace.type == RaceType.SINGLE ||
             GameState.currentRace.type == RaceType.CHAMPIONSHIP ||
             GameState.currentRace.type == RaceType.HIREDGUN ||
             GameState.currentRace.type == RaceType.SPONSORSHIP)

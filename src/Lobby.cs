@@ -41,7 +41,7 @@ public class Lobby : MonoBehaviour {
 		if(lobbyType == LobbyType.MULTIPLAYER)
 		{
 			// The subscription is never removed, so a destroyed lobby would still be called back.
-			MultiplayerScreen.Instance.RacesLoaded += new RacesLoadedHandler(HandleRacesLoaded);
+			MultiplayerScreen.Instance.RacesLoaded += new MultiplayerScreen.RacesLoadedHandler(HandleRacesLoaded);
 		}
 	}
 	

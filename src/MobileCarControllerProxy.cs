@@ -227,9 +227,9 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
 
     public void Destroy()
     {
-        RaceTiming.Instance.Reset -= new ResetHandler(this.HandleReset);
-        RaceTiming.Instance.Staged -= new StagedHandler(this.HandleStaged);
-        RaceTiming.Instance.DQ -= new DQHandler(this.HandleDQ);
+        RaceTiming.Instance.Reset -= new RaceTiming.ResetHandler(this.HandleReset);
+        RaceTiming.Instance.Staged -= new RaceTiming.StagedHandler(this.HandleStaged);
+        RaceTiming.Instance.DQ -= new RaceTiming.DQHandler(this.HandleDQ);
         this.destroyed = true;
     }
 
@@ -267,7 +267,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
 
         // Every call adds handlers again without removing earlier ones. Reset calls Initialize, so
         // each reset stacks another subscription onto the events.
-        RaceTiming.Instance.Reset += new ResetHandler(this.HandleReset);
+        RaceTiming.Instance.Reset += new RaceTiming.ResetHandler(this.HandleReset);
         this.originalFrontGrip = this.carAxles.frontAxle.forwardGripFactor;
         this.originalRearGrip = this.carAxles.rearAxle.forwardGripFactor;
         // Zeroing the body and wheel speeds and setting gear 2 puts the bike at a standstill
@@ -310,10 +310,10 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         // random burnout length.
         this.fullStageDelay = UnityEngine.Random.Range(this.fullStageDelayMin, this.fullStageDelayMax);
         this.burnoutTime = UnityEngine.Random.Range(this.minBurnoutTime, this.maxBurnoutTime);
-        RaceTiming.Instance.GreenLightExpected += new GreenLightExpectedHandler(this.GreenLightExpected);
+        RaceTiming.Instance.GreenLightExpected += new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
         UIController.Instance.brakeButton.SetActive(false);
-        RaceTiming.Instance.Staged += new StagedHandler(this.HandleStaged);
-        RaceTiming.Instance.DQ += new DQHandler(this.HandleDQ);
+        RaceTiming.Instance.Staged += new RaceTiming.StagedHandler(this.HandleStaged);
+        RaceTiming.Instance.DQ += new RaceTiming.DQHandler(this.HandleDQ);
         this.maxRPM = this.carDrivetrain.maxRPM;
         // Drag is set to 0 and then recorded as the original value, so originalDrag is always 0
         // for the launch.

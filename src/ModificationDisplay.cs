@@ -261,7 +261,7 @@ public class ModificationDisplay : MonoBehaviour, IListItem {
 		PurchaseStatus status = Purchase.Item(modification.cost, (modification.type == ModificationType.APPEARANCE));
 		
 		//Install the item if purchase was successful
-		if(status == PurchaseStatus.SUCCESSFUL)
+		if(status == PurchaseStatus.COMPLETE)
 		{
 			/*
 			 * Should be safe to uninstall the group so 

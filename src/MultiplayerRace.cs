@@ -1,5 +1,3 @@
-using VelreVel.Vehicles;
-
 public class MultiplayerRace : Race
 {
 	public MultiplayerRaceType multiplayerRaceType;

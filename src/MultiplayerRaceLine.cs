@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using VelreVel.Vehicles;
 
 public class MultiplayerRaceLine : MonoBehaviour
 {

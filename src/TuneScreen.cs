@@ -91,7 +91,7 @@ public class TuneScreen : ScreenController
 		// the block visible with no message.
 		PurchaseStatus purchaseStatus = Purchase.Item (modification.cost);
 
-		if (purchaseStatus == PurchaseStatus.SUCCESS) {
+		if (purchaseStatus == PurchaseStatus.COMPLETE) {
 			if (GameState.CurrentVehicle != null) {
 				GameState.CurrentVehicle.AddModification (modification.id, true);
 			}
@@ -170,7 +170,7 @@ public class TuneScreen : ScreenController
 		// into the sliders.
 		PurchaseStatus purchaseStatus = Purchase.Item (Utility.MemberDiscount (5000));
 
-		if (purchaseStatus == PurchaseStatus.SUCCESS) {
+		if (purchaseStatus == PurchaseStatus.COMPLETE) {
 			Debug.Log ("Getting tune for power level: " + GameState.CurrentVehicle.TotalPower);
 			GameState.CurrentVehicle.tune = TuneTable.GetTune (GameState.CurrentVehicle.TotalPower);
 			GameState.CurrentVehicle.Save ();

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Advertisements;
 
-using FreeMarket;
-
 public class UIController : MonoBehaviour
 {
     public float cameraShakeMagnitude = 1f;
@@ -817,7 +815,7 @@ public class UIController : MonoBehaviour
     public void RepairNow()
     {
         PurchaseStatus purchaseResult = Purchase.Item(GameState.RepairCosts);
-        if (purchaseResult == PurchaseStatus.SUCCEEDED)
+        if (purchaseResult == PurchaseStatus.COMPLETE)
         {
             // A repair resets both engine and tire state to 20, the value read back here as the
             // full percentages.
@@ -1161,7 +1159,7 @@ public class UIController : MonoBehaviour
             purchaseResult = Purchase.Item(Utility.MemberDiscount(purchasedVehicle.cost), PaymentType.GOLD);
         }
         
-        if (purchaseResult == PurchaseStatus.SUCCEEDED)
+        if (purchaseResult == PurchaseStatus.COMPLETE)
         {
             purchasedVehicle.isOwned = true;
             purchasedVehicle.Save();

@@ -1,0 +1,6 @@
+public enum AdProvider
+{
+	Admob,
+	Amazon,
+	Unity
+}

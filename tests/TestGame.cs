@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A fresh game in a fresh data folder, started the way the host starts it, driven by the host's
+// commands. The game keeps its state in statics, so they are put back as a new process has them.
+public sealed class TestGame : IDisposable
+{
+	static bool gameStateStarted;
+
+	public readonly string DataPath;
+	public readonly StringWriter Output = new StringWriter();
+	public readonly Commands Commands;
+
+	public TestGame() : this(NewDataPath())
+	{
+	}
+
+	// Starts on an existing data folder, as a second run of the program would.
+	public TestGame(string dataPath)
+	{
+		DataPath = dataPath;
+		Environment.SetEnvironmentVariable(Application.DataPathVariable, dataPath);
+		UnityEngine.Debug.Enabled = false;
+		Engine.Reset();
+		UnityEngine.Random.seed = 7;
+		// Touching GameState runs its static constructor, which needs the scene: only once it ran.
+		if (gameStateStarted)
+		{
+			GameState.currentRace = null;
+			GameState.CurrentHiredGunVehicle = null;
+			GameState.MultiplayerRaces = null;
+			typeof(GameState).GetField("currentVehicle", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		}
+		Race._careerRaces = null;
+		RunStaticConstructor(typeof(Vehicle));
+		RunStaticConstructor(typeof(TuneTable));
+		Commands = new Commands(Output);
+		Commands.Boot();
+		// The first game of the process starts GameState itself; later ones start it again here.
+		if (gameStateStarted)
+		{
+			RunStaticConstructor(typeof(GameState));
+		}
+		gameStateStarted = true;
+	}
+
+	// Reflection will not run a type initializer twice; a call emitted in IL does.
+	static void RunStaticConstructor(Type type)
+	{
+		DynamicMethod rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type.Module, true);
+		ILGenerator il = rerun.GetILGenerator();
+		il.Emit(OpCodes.Call, type.TypeInitializer);
+		il.Emit(OpCodes.Ret);
+		((Action)rerun.CreateDelegate(typeof(Action)))();
+	}
+
+	public static string NewDataPath()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		return path;
+	}
+
+	public void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Commands.Execute(line);
+		}
+	}
+
+	public string Show()
+	{
+		return Commands.Show();
+	}
+
+	public static T Find<T>() where T : Component
+	{
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	public void Dispose()
+	{
+		Assert.Empty(Engine.Errors);
+	}
+}
