@@ -263,8 +263,8 @@ public class GameState
 	public static void AddRep() { SetRepBalance(Rep + 1); }
 	public static void AddGold(int amount) { SetGoldBalance(Gold + amount); }
 
-	public static void SpendCash(long amount) { SetCashBalance(Cash + amount); }
-	public static void SpendGold(int amount) { SetGoldBalance(Gold + amount); }
+	public static void SpendCash(long amount) { SetCashBalance(Cash - amount); }
+	public static void SpendGold(int amount) { SetGoldBalance(Gold - amount); }
 
 	public static void Spend(int amount) {
 		if (Cash >= amount) SpendCash(amount);
