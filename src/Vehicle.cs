@@ -199,6 +199,10 @@ public class Vehicle
 		{
 			vehicle.WheelsetID = "7";			
 		}
+		else if (vehicle.HasModificationInstalled("Wheel 7"))
+		{
+			vehicle.WheelsetID = "8";
+		}
 		else
 		{
 			vehicle.WheelsetID = string.Empty;
