@@ -238,16 +238,14 @@ public class TuneTable {
 	public static TuneTable GetTune(float power)
 	{
 		TuneTable lowest = tables[0];
-		// Always works on the shared table entries, so changes made here to the returned tune stay
-		// in the static table.
-		lowest.LoadDefaults();
 		foreach (TuneTable tune in tables)
 		{
 			if (tune.powerLevel > power) break;
 			lowest = tune;
 		}
+		// A copy is handed out, so the shared table keeps its entries as built.
+		lowest = (TuneTable)lowest.MemberwiseClone();
 		lowest.shiftLight = lowest.shiftRPM;
-		// Overwrites the shared entry's powerLevel, which later CalculateDialIn calls will read.
 		lowest.powerLevel = power;
 		lowest.rearRatio = lowest.FinalRatio();
 		return lowest;
