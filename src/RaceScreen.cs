@@ -127,7 +127,8 @@ public class RaceScreen : ScreenController
 
 	public void StartCareerRace ()
 	{
-
+		// The career list has already made the chosen race current.
+		UIController.Instance.StartRace (playerLaneIndex, true);
 	}
 
 	public void ModifyTune ()
