@@ -1,5 +1,5 @@
-// The player's input, one line a command: tap a handler, touch or release a race button, wait,
-// show the screen as text, hold a key, click an OnGUI button, quit. The tests drive the game
+// The player's input, one line a command: tap a handler, type into a text field, touch or release a
+// race button, wait, show the screen as text, hold a key, click an OnGUI button, quit. The tests drive the game
 // through it too.
 using System;
 using System.Collections.Generic;
@@ -55,6 +55,9 @@ public class Commands
 				break;
 			case "touch":
 				Touch(rest);
+				break;
+			case "type":
+				TypeText(rest);
 				break;
 			case "release":
 				Input.ReleaseMouse();
@@ -244,6 +247,24 @@ public class Commands
 	static float Number(string word)
 	{
 		return float.Parse(word, CultureInfo.InvariantCulture);
+	}
+
+	// type <label> <text>: the keyboard fills a text field, the visible label whose path ends so.
+	void TypeText(string command)
+	{
+		string[] parts = command.Split(new char[] { ' ' }, 2);
+		string text = parts.Length > 1 ? parts[1] : string.Empty;
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
+		{
+			UILabel label = (UILabel)o;
+			string path = PathOf(label.transform);
+			if (path == parts[0] || path.EndsWith("/" + parts[0]))
+			{
+				label.text = text;
+				return;
+			}
+		}
+		output.WriteLine("No text field called " + parts[0]);
 	}
 
 	// touch <collider name>: the finger goes down on that button and stays.

@@ -80,6 +80,50 @@ public sealed class TestGame : IDisposable
 		return Commands.Show();
 	}
 
+	// Runs the loop until the condition holds or the seconds run out; true when it held.
+	public bool WaitFor(Func<bool> condition, float seconds)
+	{
+		for (float t = 0f; t < seconds; t += Engine.FrameTime)
+		{
+			if (condition())
+			{
+				return true;
+			}
+			Commands.Frames(1);
+		}
+		return condition();
+	}
+
+	// The player's side of a race, with the race buttons: burnout, roll to pre-stage, stage, hold
+	// launch control, let go on green (or early), shift at the shift light, then the results.
+	public void DriveRace(bool jumpTheStart = false)
+	{
+		RaceTiming timing = RaceTiming.Instance;
+		int lane = timing.playerLaneIndex;
+		Run("touch Shift", "wait 3.3", "release");
+		Assert.True(WaitFor(() => timing.runStage[lane] == RunStage.PRESTAGED, 30f), "pre-staged");
+		Run("touch Shift", "release");
+		Assert.True(WaitFor(() => timing.runStage[lane] >= RunStage.STAGED, 30f), "staged");
+		Run("touch LaunchControl");
+		if (jumpTheStart)
+		{
+			Assert.True(WaitFor(() => timing.runStage[lane] == RunStage.TREESTARTED, 30f), "tree started");
+		}
+		else
+		{
+			Assert.True(WaitFor(() => timing.greenOn[lane], 30f), "green");
+		}
+		Run("release");
+		Assert.True(WaitFor(() => {
+			if (UIController.Instance.shiftLight.color.a == 1f)
+			{
+				Run("touch Shift", "release");
+			}
+			return timing.raceOver;
+		}, 60f), "race over");
+		Commands.Wait(UIController.Instance.raceOverDelay + 0.1f);
+	}
+
 	public static T Find<T>() where T : Component
 	{
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
