@@ -84,6 +84,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			LoadedLevel = null;
 			Time.Reset();
+			AudioListener.pause = false;
 			Input.Reset();
 			GUI.Reset();
 			Resources.Clear();
