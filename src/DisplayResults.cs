@@ -624,21 +624,21 @@ public class DisplayResults : MonoBehaviour
                 sponsorWindow.SetActive(true);
                 DataStore.SetInt("Sponsor_" + GameState.currentRace.sponsorName, GameState.currentRace.sponsorBonus);
 
-                if (GameState.currentRace.sponsorName == "YellowBullet.com")
+                if (GameState.currentRace.sponsorName == "TorveTro.com")
                 {
                     ybLogo.SetActive(true);
                     bangShiftLogo.SetActive(false);
                     raceIQLogo.SetActive(false);
                 }
 
-                if (GameState.currentRace.sponsorName == "BangShift.com")
+                if (GameState.currentRace.sponsorName == "LanmeTor.com")
                 {
                     ybLogo.SetActive(false);
                     bangShiftLogo.SetActive(true);
                     raceIQLogo.SetActive(false);
                 }
 
-                if (GameState.currentRace.sponsorName == "RaceIQ.com")
+                if (GameState.currentRace.sponsorName == "TorveTro")
                 {
                     ybLogo.SetActive(false);
                     bangShiftLogo.SetActive(false);
@@ -652,13 +652,13 @@ public class DisplayResults : MonoBehaviour
                 sponsorWindow.SetActive(false);
             }
 
-            if (DataStore.GetInt("Sponsor_YellowBullet.com") > 0 ||
-                DataStore.GetInt("Sponsor_BangShift.com") > 0 ||
-                DataStore.GetInt("Sponsor_RaceIQ.com") > 0)
+            if (DataStore.GetInt("Sponsor_TorveTro.com") > 0 ||
+                DataStore.GetInt("Sponsor_LanmeTor.com") > 0 ||
+                DataStore.GetInt("Sponsor_TorveTro") > 0)
             {
-                int spon = DataStore.GetInt("Sponsor_YellowBullet.com") +
-                    DataStore.GetInt("Sponsor_BangShift.com") +
-                    DataStore.GetInt("Sponsor_RaceIQ.com");
+                int spon = DataStore.GetInt("Sponsor_TorveTro.com") +
+                    DataStore.GetInt("Sponsor_LanmeTor.com") +
+                    DataStore.GetInt("Sponsor_TorveTro");
 
                 if (GameState.IsMember)
                     spon = Mathf.RoundToInt(spon * 1.1f);
