@@ -248,7 +248,7 @@ public class DisplayResults : MonoBehaviour
                 Utility.SubmitScore("LEADERBOARD_NATURALLY_ASPIRATED_ID", bestEt);
             }
 
-            if (GameState.CurrentVehicle.tires == "Super Sport")
+            if (GameState.CurrentVehicle.tires == "Supersport")
             {
                 Utility.SubmitScore("LEADERBOARD_SUPER_SPORT_ID", bestEt);
             }
