@@ -530,10 +530,7 @@ public class UIController : MonoBehaviour
         }
         if (engineBlown)
         {
-            // Time.time / 1000 changes parity only about every 1000 seconds, so the warning stays
-            // on or off for long stretches. For example, Time.time 400 rounds to 0 and shows it,
-            // and 600 rounds to 1 and hides it.
-            if (Mathf.RoundToInt(Time.time / 1000f) % 2f == 0)
+            if (Mathf.RoundToInt(Time.time * 2f) % 2f == 0)
             {
                 blownEngine.SetActive(true);
             }
