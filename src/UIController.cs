@@ -619,6 +619,10 @@ public class UIController : MonoBehaviour
         GameState.CurrentVehicle.dialIn = dialIn;
         timing.dialIn[GameState.playerLaneIndex] = GameState.CurrentVehicle.dialIn;
         GameState.CurrentVehicle.Save();
+        if (GameState.currentRace.type == RaceType.QUICK && GameState.currentRace.payout > 0)
+        {
+            GameState.Spend(Utility.MemberDiscount(GameState.currentRace.payout));
+        }
         ShowScreen("Play", true,false,false,false);
         enterDialIn.SetActive(false);
     }
