@@ -346,7 +346,7 @@ public class Replay : MonoBehaviour {
 
 		try {
 
-			using(StreamWriter sw = new StreamWriter(Application.persistentDataPath+"\\"+fileName)) {
+			using(StreamWriter sw = new StreamWriter(Application.persistentDataPath+"/"+fileName)) {
 
 				for(int i = 0; i < positions.Count; i++) {
 
@@ -396,13 +396,13 @@ public class Replay : MonoBehaviour {
 		// Clearing first means a missing file leaves an empty replay with replayLoaded false.
 		Clear ();
 
-		Debug.Log("Loading replay file: " + Application.persistentDataPath + "\\" + fileName);
+		Debug.Log("Loading replay file: " + Application.persistentDataPath + "/" + fileName);
 		
-		if(File.Exists(Application.persistentDataPath + "\\" + fileName))
+		if(File.Exists(Application.persistentDataPath + "/" + fileName))
 		{
 		
 
-			using(StreamReader sr = new StreamReader(Application.persistentDataPath + "\\" + fileName)) {
+			using(StreamReader sr = new StreamReader(Application.persistentDataPath + "/" + fileName)) {
 	
 				string line = sr.ReadLine();
 				
