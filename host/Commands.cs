@@ -1,6 +1,6 @@
 // The player's input, one line a command: tap a handler, type into a text field, touch or release a
-// race button, wait, show the screen as text, hold a key, click an OnGUI button, quit. The tests drive the game
-// through it too.
+// race button, swipe, wait, show the screen as text, hold a key, click an OnGUI button, quit. The
+// tests drive the game through it too.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -62,6 +62,9 @@ public class Commands
 			case "release":
 				Input.ReleaseMouse();
 				Frames(1);
+				break;
+			case "swipe":
+				Swipe(rest);
 				break;
 			case "wait":
 				Wait(float.Parse(rest, CultureInfo.InvariantCulture));
@@ -286,6 +289,17 @@ public class Commands
 			return;
 		}
 		Input.PressMouse(camera.WorldToScreenPoint(button.bounds.center));
+		Frames(1);
+	}
+
+	// swipe <x1> <y1> <x2> <y2>: a finger down at one screen point, moved to the other and lifted.
+	void Swipe(string command)
+	{
+		string[] p = command.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		Input.PressMouse(new Vector3(Number(p[0]), Number(p[1]), 0f));
+		Frames(1);
+		Input.MoveMouse(new Vector3(Number(p[2]), Number(p[3]), 0f));
+		Input.ReleaseMouse();
 		Frames(1);
 	}
 

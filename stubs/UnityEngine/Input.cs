@@ -60,6 +60,12 @@ namespace UnityEngine
 			down = true;
 		}
 
+		// The finger moves while it is down.
+		public static void MoveMouse(Vector3 position)
+		{
+			mousePosition = position;
+		}
+
 		public static void ReleaseMouse()
 		{
 			held = false;
