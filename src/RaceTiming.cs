@@ -751,9 +751,10 @@ public class RaceTiming : MonoBehaviour
           if (!autoStartReady[0])
           {
             timeslips[0].disqualified = true;
-            // RedLight is called here without a null check, unlike elsewhere, so a subscriber is
-            // required when a DQ fires.
-            RedLight(0);
+            if (RedLight != null)
+            {
+              RedLight(0);
+            }
             LightOn(0, 6);
             disqualified[0] = true;
                         
@@ -766,7 +767,10 @@ public class RaceTiming : MonoBehaviour
           if (!autoStartReady[1])
           {
             timeslips[1].disqualified = true;  
-            RedLight(1);
+            if (RedLight != null)
+            {
+              RedLight(1);
+            }
             LightOn(1, 6);
             disqualified[1] = true;
                         
