@@ -280,7 +280,7 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 				ApplyVehicleStyle cg = this.networkCar.gameObject.GetComponent<ApplyVehicleStyle>();
 				if (cg != null && carData.Length > 5) {
 					Style s = new Style();
-					s.HasWheelieBar = System.Boolean.Parse(carData[6]);
+					s.HasWheelieBar = System.Boolean.Parse(carData[7]);
 					
 					string[] vals = carData[2].Split(new char[] { ',' });
 					s.Color = new Color(float.Parse(vals[0]), float.Parse(vals[1]), float.Parse(vals[2]));
