@@ -230,7 +230,8 @@ public static class SceneBuilder
 		ground.transform.position = new Vector3(0f, -0.5f, 160f);
 		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 600f);
 
-		RaceTiming timing = Node("RaceTiming", world).AddComponent<RaceTiming>();
+		// The race's clock runs on the Play screen, so it stops with the race when the screen goes.
+		RaceTiming timing = Node("RaceTiming", play).AddComponent<RaceTiming>();
 		ui.timing = timing;
 		results.timing = timing;
 		timing.startingLine = Node("StartingLine", world).transform;

@@ -397,10 +397,15 @@ public class RaceTests
 
 			game.Run("tap UIController.PauseGame", "wait 1");
 			Assert.True(Time.time > time);
+			long cash = GameState.Cash;
 			game.Run("tap UIController.PauseGame", "tap UIController.ExitGame");
 			Assert.Equal(1f, Time.timeScale);
-			Assert.Contains("screens: Main", game.Show());
 			Assert.Null(TestGame.Find<MobileCarControllerProxy>());
+			// Leaving ends the race without a result: nothing is paid and no slip comes up.
+			game.Run("wait 5");
+			Assert.Contains("screens: Main", game.Show());
+			Assert.Equal(cash, GameState.Cash);
+			Assert.Equal(1, GameState.CareerProgress);
 
 			StartCareerRace(game, 1);
 			UIController before = UIController.Instance;
