@@ -5,7 +5,6 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow;
 
 	void Update()

@@ -12,11 +12,6 @@ public class PhotonPlayer
 		this.name = name;
 	}
 
-	public int ID
-	{
-		get { return id; }
-	}
-
 	public override string ToString()
 	{
 		return "#" + id + " '" + name + "'";

@@ -24,11 +24,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string loadedLevelName
-		{
-			get { return Engine.LoadedLevel; }
-		}
-
 		// As in Unity 4, the level is replaced at the end of the current frame.
 		public static void LoadLevel(string name)
 		{

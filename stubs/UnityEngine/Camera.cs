@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 
 		bool customProjection;
 		Matrix4x4 projection;
@@ -122,35 +121,16 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static bool pause;
-		public static float volume = 1f;
 	}
 
-	// Plays nothing; it remembers the clip asked for last.
+	// Plays nothing.
 	public class Animation : Behaviour
 	{
-		[System.NonSerialized]
-		string playing;
-
-		public bool isPlaying
-		{
-			get { return playing != null; }
-		}
-
 		public bool Play(string animation)
 		{
-			playing = animation;
 			return true;
 		}
 
-		public bool IsPlaying(string name)
-		{
-			return playing == name;
-		}
-
-		public void Stop()
-		{
-			playing = null;
-		}
 	}
 
 	public class ParticleSystem : Component

@@ -75,7 +75,6 @@ namespace UnityEngine
 		public WheelFrictionCurve forwardFriction;
 		public WheelFrictionCurve sidewaysFriction;
 		public float motorTorque;
-		public float brakeTorque;
 
 		public float rpm { get; private set; }
 

@@ -373,16 +373,6 @@ namespace UnityEngine
 			invocations.Add(i);
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target, string method)
-		{
-			invocations.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invocations.Exists(i => ReferenceEquals(i.target, target) && i.method == method);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invocations.ToArray())

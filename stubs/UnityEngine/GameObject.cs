@@ -185,43 +185,5 @@ namespace UnityEngine
 			get { return GetComponent<Animation>(); }
 		}
 
-		// Finds an active object of the scene by name, or by path from a root ("A/B").
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.SceneRoots())
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				Transform found = go.name == name ? go.transform : go.transform.Find(name);
-				if (found == null && name.IndexOf('/') < 0)
-				{
-					found = FindDeep(go.transform, name);
-				}
-				if (found != null && found.gameObject.activeInHierarchy)
-				{
-					return found.gameObject;
-				}
-			}
-			return null;
-		}
-
-		static Transform FindDeep(Transform parent, string name)
-		{
-			foreach (Transform child in parent)
-			{
-				if (child.name == name && child.gameObject.activeInHierarchy)
-				{
-					return child;
-				}
-				Transform found = FindDeep(child, name);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
-		}
 	}
 }

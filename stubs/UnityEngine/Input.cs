@@ -23,7 +23,6 @@ namespace UnityEngine
 		static bool down;
 		static bool up;
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; private set; }
 
@@ -45,11 +44,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key)
 		{
 			return keys.Contains(key);
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return keysDown.Contains(key);
 		}
 
 		// The host's part: a finger goes down at a screen position and stays until released.
@@ -75,7 +69,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			keys.Add(key);
-			keysDown.Add(key);
 		}
 
 		public static void ReleaseKey(KeyCode key)
@@ -87,7 +80,6 @@ namespace UnityEngine
 		{
 			down = false;
 			up = false;
-			keysDown.Clear();
 		}
 
 		internal static void Reset()
@@ -96,7 +88,6 @@ namespace UnityEngine
 			down = false;
 			up = false;
 			keys.Clear();
-			keysDown.Clear();
 			mousePosition = Vector3.zero;
 		}
 	}

@@ -108,39 +108,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		// Translation * Rotation * Scale: scales first, then rotates, then moves.
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			float xx = q.x * q.x;
-			float yy = q.y * q.y;
-			float zz = q.z * q.z;
-			float xy = q.x * q.y;
-			float xz = q.x * q.z;
-			float yz = q.y * q.z;
-			float wx = q.w * q.x;
-			float wy = q.w * q.y;
-			float wz = q.w * q.z;
-
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = (1f - 2f * (yy + zz)) * s.x;
-			m.m01 = 2f * (xy - wz) * s.y;
-			m.m02 = 2f * (xz + wy) * s.z;
-			m.m03 = pos.x;
-			m.m10 = 2f * (xy + wz) * s.x;
-			m.m11 = (1f - 2f * (xx + zz)) * s.y;
-			m.m12 = 2f * (yz - wx) * s.z;
-			m.m13 = pos.y;
-			m.m20 = 2f * (xz - wy) * s.x;
-			m.m21 = 2f * (yz + wx) * s.y;
-			m.m22 = (1f - 2f * (xx + yy)) * s.z;
-			m.m23 = pos.z;
-			m.m30 = 0f;
-			m.m31 = 0f;
-			m.m32 = 0f;
-			m.m33 = 1f;
-			return m;
-		}
-
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
 			Matrix4x4 r = new Matrix4x4();
@@ -157,35 +124,6 @@ namespace UnityEngine
 				}
 			}
 			return r;
-		}
-
-		// Full projective transform, dividing by the resulting w.
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-			float y = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-			float z = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			float inverseW = 1f / w;
-			return new Vector3(x * inverseW, y * inverseW, z * inverseW);
-		}
-
-		// Affine transform only (ignores the bottom row).
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z + m03,
-				m10 * v.x + m11 * v.y + m12 * v.z + m13,
-				m20 * v.x + m21 * v.y + m22 * v.z + m23);
-		}
-
-		// Directions: no translation.
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)

@@ -21,35 +21,11 @@ namespace UnityEngine
 			Engine.ScheduleInvoke(this, methodName, time);
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class YieldInstruction

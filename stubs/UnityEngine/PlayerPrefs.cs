@@ -138,19 +138,6 @@ namespace UnityEngine
 			return GetFloat(key, 0f);
 		}
 
-		public static bool HasKey(string key)
-		{
-			Load();
-			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Load();
-			values.Remove(key);
-			Save();
-		}
-
 		public static void DeleteAll()
 		{
 			Load();

@@ -158,16 +158,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = MathF.Abs(Dot(a, b));
-			if (dot > 1f)
-			{
-				dot = 1f;
-			}
-			return MathF.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
 		// Hamilton product: the result applies rhs first, then lhs.
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{

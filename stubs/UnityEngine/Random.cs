@@ -19,12 +19,6 @@ namespace UnityEngine
 			}
 		}
 
-		// A float in [0, 1], both ends included.
-		public static float value
-		{
-			get { return (float)NextInclusive(); }
-		}
-
 		// Float version: max is included.
 		public static float Range(float min, float max)
 		{

@@ -18,27 +18,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-
-		public Vector2 center
-		{
-			get { return new Vector2(x + width / 2f, y + height / 2f); }
-		}
-
-		// The min edges are inside, the max edges are not.
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
 		public override string ToString()
 		{
 			return "(x:" + x.ToString("F2", CultureInfo.InvariantCulture)

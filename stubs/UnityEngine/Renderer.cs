@@ -40,11 +40,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial
-		{
-			get { return slots.Length == 0 ? null : slots[0]; }
-		}
-
 		// A copy of the array: changing its elements changes nothing until it is assigned back.
 		public Material[] materials
 		{

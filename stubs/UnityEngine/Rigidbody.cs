@@ -40,16 +40,6 @@ namespace UnityEngine
 			force += f;
 		}
 
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z));
-		}
-
-		public void AddTorque(Vector3 t)
-		{
-			torque += t;
-		}
-
 		public void AddRelativeTorque(Vector3 t)
 		{
 			torque += transform.rotation * t;

@@ -17,11 +17,6 @@ namespace UnityEngine
 			get { return inFixedStep ? fixedStepTime : frameTime; }
 		}
 
-		public static float fixedTime
-		{
-			get { return fixedStepTime; }
-		}
-
 		public static float deltaTime
 		{
 			get { return inFixedStep ? fixedDeltaTime : frameDelta; }
@@ -33,17 +28,8 @@ namespace UnityEngine
 			set { scale = value; }
 		}
 
-		public static float realtimeSinceStartup { get; private set; }
-
-		public static float unscaledDeltaTime { get; private set; }
-
-		public static int frameCount { get; private set; }
-
 		internal static void BeginFrame(float unscaled)
 		{
-			frameCount++;
-			unscaledDeltaTime = unscaled;
-			realtimeSinceStartup += unscaled;
 			frameDelta = unscaled * scale;
 			frameTime += frameDelta;
 		}
@@ -67,9 +53,6 @@ namespace UnityEngine
 			inFixedStep = false;
 			scale = 1f;
 			fixedDeltaTime = 0.02f;
-			realtimeSinceStartup = 0f;
-			unscaledDeltaTime = 0f;
-			frameCount = 0;
 		}
 	}
 }

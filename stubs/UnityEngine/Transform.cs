@@ -6,12 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World,
-		Self
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized]
@@ -40,12 +34,6 @@ namespace UnityEngine
 		{
 			get { return localScaleValue; }
 			set { localScaleValue = value; }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
@@ -90,20 +78,17 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value, true); }
-		}
-
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
-		{
-			if (ReferenceEquals(newParent, parentTransform))
+			set
 			{
-				return;
+				if (!ReferenceEquals(value, parentTransform))
+				{
+					Reparent(value);
+				}
 			}
+		}
+
+		void Reparent(Transform newParent)
+		{
 			Vector3 worldPosition = position;
 			Quaternion worldRotation = rotation;
 			Vector3 worldScale = lossyScale;
@@ -116,13 +101,10 @@ namespace UnityEngine
 			{
 				newParent.children.Add(this);
 			}
-			if (worldPositionStays)
-			{
-				position = worldPosition;
-				rotation = worldRotation;
-				Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
-				localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
-			}
+			position = worldPosition;
+			rotation = worldRotation;
+			Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+			localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
 			Engine.Refresh(gameObject);
 		}
 
@@ -144,18 +126,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, other))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		// Finds a child by name, or a descendant by a path of names ("Car/bikerider").
@@ -206,37 +176,20 @@ namespace UnityEngine
 			return new Vector3(Divide(p.x, localScaleValue.x), Divide(p.y, localScaleValue.y), Divide(p.z, localScaleValue.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
 			return Quaternion.Inverse(rotation) * direction;
 		}
 
+		// Rotations are about the object's own axes.
 		public void Rotate(Vector3 eulerAngles)
 		{
-			Rotate(eulerAngles, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion turn = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self)
-			{
-				localRotationValue = localRotationValue * turn;
-			}
-			else
-			{
-				rotation = turn * rotation;
-			}
+			localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
+			Rotate(new Vector3(xAngle, yAngle, zAngle));
 		}
 
 		public void Rotate(Vector3 axis, float angle)
@@ -244,9 +197,5 @@ namespace UnityEngine
 			localRotationValue = localRotationValue * Quaternion.AngleAxis(angle, axis);
 		}
 
-		public void Translate(Vector3 translation)
-		{
-			position = position + rotation * translation;
-		}
 	}
 }
