@@ -1,16 +1,19 @@
 // Stands in for the vehicle-physics asset's Drivetrain: a small model of its own that turns the
 // controller's throttle, the gearing and the engine's torque and power into a forward force on the bike.
+// The constants are tuned in the game's own races: a bike set up and driven as the AI sets up a
+// TuneTable row runs the quarter mile at or above that row's dial-in, so a bracket AI seldom breaks out,
+// and the stock bike runs about 14 s.
 using System;
 using UnityEngine;
 
 public class Drivetrain : MonoBehaviour
 {
 	// The tyre passes at most forwardGripFactor times this times the bike's weight.
-	const float GripPerFactor = 0.3f;
+	const float GripPerFactor = 0.45f;
 	// A spinning tyre passes this share of that grip.
 	const float SlideGrip = 0.85f;
 	// The share of the crank's torque that reaches the rear wheel.
-	const float Efficiency = 0.8f;
+	const float Efficiency = 0.445f;
 	// Crank inertia in kg m²; the wheel feels it times the total ratio squared.
 	const float EngineInertia = 0.1f;
 	// Engine friction in N m per rad/s of crank speed.
@@ -22,12 +25,14 @@ public class Drivetrain : MonoBehaviour
 	const float BrakeDeceleration = 9f;
 	const float Gravity = 9.81f;
 	const float WattsPerHorsepower = 745.7f;
+	const float NewtonMetresPerPoundFoot = 1.3558f;
 	const float RadiansToRPM = 60f / (2f * Mathf.PI);
 	const int Substeps = 10;
 
 	public float rpm;
 	public int gear = 1;
 	public float maxRPM = 10000f;
+	// Horsepower, and pound-feet: equal figures cross at 5252 rpm.
 	public float maxPower = 350f;
 	public float maxTorque = 350f;
 	// 0 is reverse, 1 neutral, 2 to 7 first to sixth.
@@ -189,7 +194,7 @@ public class Drivetrain : MonoBehaviour
 		float drive = 0f;
 		if (engineOmega * RadiansToRPM < maxRPM)
 		{
-			drive = throttle * Mathf.Min(maxTorque, maxPower * WattsPerHorsepower / Mathf.Max(engineOmega, 1f));
+			drive = throttle * Mathf.Min(maxTorque * NewtonMetresPerPoundFoot, maxPower * WattsPerHorsepower / Mathf.Max(engineOmega, 1f));
 		}
 		return drive - EngineFriction * engineOmega;
 	}
