@@ -14,8 +14,6 @@ public static class SceneBuilder
 	const float StartZ = -75.8639f;
 	const float StartingLineZ = -73.4f;
 
-	static readonly string[] gearRatios = { "-3", "0", "3.664", "2.514", "1.79", "1.47", "1.16", "0.868" };
-
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene(BootScene, BuildBoot);
@@ -677,11 +675,6 @@ public static class SceneBuilder
 		Rigidbody body = bike.AddComponent<Rigidbody>();
 		body.mass = 1300f;
 		Drivetrain drivetrain = bike.AddComponent<Drivetrain>();
-		drivetrain.gearRatios = new float[gearRatios.Length];
-		for (int i = 0; i < gearRatios.Length; i++)
-		{
-			drivetrain.gearRatios[i] = float.Parse(gearRatios[i], System.Globalization.CultureInfo.InvariantCulture);
-		}
 		AxisCarController axis = bike.AddComponent<AxisCarController>();
 		bike.AddComponent<Axles>();
 		bike.AddComponent<CarDynamics>();
