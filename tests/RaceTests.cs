@@ -6,14 +6,6 @@ using Xunit;
 // Each race type from its start to its results, driven with the race buttons.
 public class RaceTests
 {
-	// A new player with the first bike.
-	static TestGame WithBike()
-	{
-		TestGame game = new TestGame();
-		game.Run("tap UIController.TutorialLater", "tap UIController.HideNoCar", "tap UIController.BuyVehicle");
-		return game;
-	}
-
 	// Power, grip and lighter-frame parts on the player's bike, so the model's times win.
 	static void InstallRaceParts()
 	{
@@ -75,10 +67,9 @@ public class RaceTests
 	[Fact]
 	public void ACareerHeadsUpWinPaysAndAdvancesTheCareer()
 	{
-		using (TestGame game = new TestGame())
+		using (TestGame game = TestGame.WithBike())
 		{
-			game.Run("tap UIController.TutorialLater", "tap UIController.HideNoCar", "tap UIController.BuyVehicle",
-				"tap UIController.ShowScreen Race", "tap RaceGroupDisplay.GoRacing", "tap CareerRaceDisplay.StartRace");
+			game.Run("tap UIController.ShowScreen Race", "tap RaceGroupDisplay.GoRacing", "tap CareerRaceDisplay.StartRace");
 			Assert.Equal(1, GameState.currentRace.id);
 			game.DriveRace();
 
@@ -95,7 +86,7 @@ public class RaceTests
 	[Fact]
 	public void AHeadsUpRaceGoesToTheLowerElapsedPlusReactionTimeAndARedLightLosesIt()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			InstallRaceParts();
 			StartCareerRace(game, 2);
@@ -132,7 +123,7 @@ public class RaceTests
 	[Fact]
 	public void WinningAnEarlierCareerRaceAgainPaysButLeavesTheProgress()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			InstallRaceParts();
 			StartCareerRace(game, 1);
@@ -150,7 +141,7 @@ public class RaceTests
 	[Fact]
 	public void AHiredGunRaceRunsTheBorrowedBikeWithoutWear()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			StartCareerRace(game, 6);
 			Assert.Equal("Augusta", GameState.CurrentHiredGunVehicle.resourceName);
@@ -171,7 +162,7 @@ public class RaceTests
 	[Fact]
 	public void ASponsorshipWinSignsTheSponsorWhoPaysOnLaterWins()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			InstallRaceParts();
 			StartCareerRace(game, 14);
@@ -201,7 +192,7 @@ public class RaceTests
 	[Fact]
 	public void AChampionshipRoundWinCountsDownToTheTitle()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			InstallRaceParts();
 			StartCareerRace(game, 7);
@@ -218,7 +209,7 @@ public class RaceTests
 	[Fact]
 	public void AQuickRaceTakesTheWagerAtTheStartAndPaysItBackWithTheWinnings()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			InstallRaceParts();
 			Race race = StartQuickRace(game, false);
@@ -239,7 +230,7 @@ public class RaceTests
 	[Fact]
 	public void ABracketQuickRaceTakesTheWagerAtTheDialInDelaysTheQuickerDialAndABreakoutLoses()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			InstallRaceParts();
 			Race race = StartQuickRace(game, true);
@@ -272,7 +263,7 @@ public class RaceTests
 	[Fact]
 	public void TheDialInKeypadReadsZeroAsFifteenClampsToFiveToFifteenAndTakesFifteenForNonsense()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			StartQuickRace(game, true);
 			SetDialIn keypad = TestGame.Find<SetDialIn>();
@@ -307,7 +298,7 @@ public class RaceTests
 	public void ATestAndTuneRunSavesTheGhostThatTheNextRunReplays()
 	{
 		string dataPath;
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			dataPath = game.DataPath;
 			game.Run("tap UIController.ShowScreen Race", "tap RaceScreen.StartTuningRace");
@@ -382,7 +373,7 @@ public class RaceTests
 	[Fact]
 	public void PauseStopsTheRaceExitLeavesItAndRReloadsTheLevel()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			StartCareerRace(game, 1);
 			game.Run("touch Shift", "wait 1", "release");
@@ -419,7 +410,7 @@ public class RaceTests
 	[Fact]
 	public void HoldingTheRevsPastTheEnginesLimitBlowsIt()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			// A rev limiter set above what the stock engine takes, and no shifting.
 			Vehicle bike = GameState.CurrentVehicle;
@@ -441,7 +432,7 @@ public class RaceTests
 	[Fact]
 	public void EachMarkIsTimedBetweenTheTwoFramesAroundIt()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			game.Run("tap UIController.ShowScreen Race", "tap RaceScreen.StartTuningRace");
 			RaceTiming timing = RaceTiming.Instance;
@@ -478,7 +469,7 @@ public class RaceTests
 	[Fact]
 	public void TheFullTreeStepsItsAmbersHalfASecondApartAndTheProTreeGoesGreenSoonerAfterAllThree()
 	{
-		using (TestGame game = WithBike())
+		using (TestGame game = TestGame.WithBike())
 		{
 			// Race 1 runs a full tree, race 11 a pro tree: when each light came on after the tree started.
 			int[] races = { 1, 11 };

@@ -11,8 +11,7 @@ public class ResultsTests
 	// A fresh game with the first bike bought and these parts on it.
 	static TestGame BikeBought(params string[] parts)
 	{
-		TestGame game = new TestGame();
-		game.Run("tap UIController.TutorialLater", "tap UIController.HideNoCar", "tap UIController.BuyVehicle");
+		TestGame game = TestGame.WithBike();
 		GameState.CurrentVehicle.InstallModifications(parts.Select(part => Modification.GetByName(part).id).ToArray());
 		return game;
 	}

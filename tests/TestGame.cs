@@ -60,6 +60,14 @@ public sealed class TestGame : IDisposable
 		((Action)rerun.CreateDelegate(typeof(Action)))();
 	}
 
+	// A new player, past the tutorial nag, with the first bike bought.
+	public static TestGame WithBike()
+	{
+		TestGame game = new TestGame();
+		game.Run("tap UIController.TutorialLater", "tap UIController.HideNoCar", "tap UIController.BuyVehicle");
+		return game;
+	}
+
 	public static string NewDataPath()
 	{
 		string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
