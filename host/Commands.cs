@@ -1,6 +1,6 @@
 // The player's input, one line a command: tap a handler, type into a text field, touch or release a
-// race button, swipe, wait, show the screen as text, hold a key, click an OnGUI button, quit. The
-// tests drive the game through it too.
+// race button, swipe, wait, show the screen as text, hold a key, click an OnGUI button, play the
+// other player of a multiplayer race, quit. The tests drive the game through it too.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,6 +81,9 @@ public class Commands
 			case "gui":
 				GUI.Click(rest);
 				Frames(1);
+				break;
+			case "other":
+				Other(rest);
 				break;
 			case "quit":
 				Application.Quit();
@@ -268,6 +271,78 @@ public class Commands
 			}
 		}
 		output.WriteLine("No text field called " + parts[0]);
+	}
+
+	// other host <type> <wager> [pin] | join | bike <prefab> | call <RPC method> [args] | leave: the
+	// other player of the Photon stand-in, for trying multiplayer out.
+	void Other(string command)
+	{
+		string[] words = command.Split(new char[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+		string[] args = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		switch (words[0])
+		{
+			case "host":
+				HostRoom((MultiplayerRaceType)Enum.Parse(typeof(MultiplayerRaceType), args[0], true), int.Parse(args[1], CultureInfo.InvariantCulture), args.Length > 2 ? args[2] : string.Empty);
+				break;
+			case "join":
+				PhotonOtherPlayer.JoinOurRoom();
+				break;
+			case "bike":
+				PhotonOtherPlayer.SpawnBike(rest, Vector3.zero);
+				break;
+			case "call":
+				CallOurs(rest);
+				break;
+			case "leave":
+				PhotonOtherPlayer.Leave();
+				break;
+			default:
+				output.WriteLine("other: host, join, bike, call or leave");
+				return;
+		}
+		Frames(1);
+	}
+
+	// A room as the game's own host makes one, for a turbo bike on slicks with wheelie bars.
+	static void HostRoom(MultiplayerRaceType type, int wager, string pin)
+	{
+		ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable();
+		properties.Add("racerName", PhotonOtherPlayer.Name);
+		properties.Add("password", pin);
+		properties.Add("type", (int)type);
+		properties.Add("wager", wager);
+		properties.Add("powerAdder", "Turbo");
+		properties.Add("tires", "Race Slick");
+		properties.Add("dial", 14f);
+		properties.Add("treeType", (int)TreeType.FULL);
+		properties.Add("lane", 1);
+		properties.Add("isMember", false);
+		properties.Add("color", "1,0,0");
+		properties.Add("wheelieBars", true);
+		properties.Add("location", 1);
+		PhotonOtherPlayer.HostRoom(properties, null);
+	}
+
+	// call <method> [args]: one of our [RPC] methods, the words converted as tap converts them.
+	void CallOurs(string command)
+	{
+		string[] parts = command.Split(new char[] { ' ' }, 2);
+		string arguments = parts.Length > 1 ? parts[1] : string.Empty;
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(PhotonView)))
+		{
+			foreach (MonoBehaviour script in ((PhotonView)o).GetComponents<MonoBehaviour>())
+			{
+				MethodInfo method = script.GetType().GetMethod(parts[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				object[] values;
+				if (method != null && method.GetCustomAttribute(typeof(RPC)) != null && TryConvert(method.GetParameters(), arguments, out values))
+				{
+					PhotonOtherPlayer.Call(parts[0], values);
+					return;
+				}
+			}
+		}
+		output.WriteLine("No RPC " + parts[0] + " taking (" + arguments + ")");
 	}
 
 	// touch <collider name>: the finger goes down on that button and stays.

@@ -15,25 +15,11 @@ public class MultiplayerTests
 	static readonly string[] ToMultiplayer = { "tap UIController.TutorialLater", "tap UIController.HideNoCar", "tap UIController.BuyVehicle",
 		"tap UIController.ShowScreen Race", "tap RaceScreen.ShowScreen Multiplayer", "wait 1.1" };
 
-	// A race the other player hosts, with the properties the game's own hosts give a room.
-	static void TheyHost(MultiplayerRaceType type, int wager, string password)
+	// A race the other player hosts, through the host's command (a turbo bike on slicks, lane 1).
+	static void TheyHost(TestGame game, MultiplayerRaceType type, int wager, string password)
 	{
 		PhotonOtherPlayer.Name = "Rival";
-		Hashtable properties = new Hashtable();
-		properties.Add("racerName", "Rival");
-		properties.Add("password", password);
-		properties.Add("type", (int)type);
-		properties.Add("wager", wager);
-		properties.Add("powerAdder", "Turbo");
-		properties.Add("tires", "Race Slick");
-		properties.Add("dial", 14f);
-		properties.Add("treeType", (int)TreeType.FULL);
-		properties.Add("lane", 1);
-		properties.Add("isMember", false);
-		properties.Add("color", "1,0,0");
-		properties.Add("wheelieBars", true);
-		properties.Add("location", 1);
-		PhotonOtherPlayer.HostRoom(properties, null);
+		game.Run("other host " + type + " " + wager + " " + password);
 	}
 
 	// Joins the one race of the lobby's list and lets the other player's bike appear in it.
@@ -84,7 +70,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.GRUDGE, 500, string.Empty);
+			TheyHost(game, MultiplayerRaceType.GRUDGE, 500, string.Empty);
 			game.Run(ToMultiplayer);
 			string screen = game.Show();
 			Assert.True(PhotonNetwork.connected);
@@ -96,7 +82,7 @@ public class MultiplayerTests
 
 			// From 25 races run it is the VIP lobby; a private race is not counted.
 			GameState.RaceCount = 25;
-			TheyHost(MultiplayerRaceType.GRUDGE, 500, "123456");
+			TheyHost(game, MultiplayerRaceType.GRUDGE, 500, "123456");
 			game.Run("tap RaceScreen.ShowScreen Career", "tap RaceScreen.ShowScreen Multiplayer");
 			Assert.Contains("Main/GrudgeCount: -- races", game.Show());
 			Assert.False(online.newbieLobbyJoinScreen.activeSelf);
@@ -109,7 +95,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.GRUDGE, 500, string.Empty);
+			TheyHost(game, MultiplayerRaceType.GRUDGE, 500, string.Empty);
 			game.Run(ToMultiplayer);
 			game.Run("tap MultiplayerScreen.ShowGrudgeLobby");
 			string screen = game.Show();
@@ -199,7 +185,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.HEADS_UP, 500, string.Empty);
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
 			game.Run(ToMultiplayer);
 			GameObject theirs = JoinAndMeet(game, "Headsup");
 			Assert.Equal(0, RaceTiming.Instance.playerLaneIndex);
@@ -247,7 +233,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.HEADS_UP, 0, "246802");
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 0, "246802");
 			game.Run(ToMultiplayer);
 			game.Run("tap MultiplayerScreen.ShowGrudgeLobby", "tap Lobby.JoinPrivate");
 			game.Run("tap EnterPINScreen.Entry2", "tap EnterPINScreen.Entry4", "tap EnterPINScreen.Entry6", "tap EnterPINScreen.Done");
@@ -266,7 +252,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.GRUDGE, 5000, string.Empty);
+			TheyHost(game, MultiplayerRaceType.GRUDGE, 5000, string.Empty);
 			game.Run(ToMultiplayer);
 			game.Run("tap MultiplayerScreen.ShowGrudgeLobby", "tap MultiplayerRaceLine.StartRace");
 			string screen = game.Show();
@@ -274,7 +260,7 @@ public class MultiplayerTests
 			Assert.Contains("You don't have enough cash for that wager.", screen);
 			Assert.False(PhotonNetwork.inRoom);
 
-			TheyHost(MultiplayerRaceType.GRUDGE, 5000, "111111");
+			TheyHost(game, MultiplayerRaceType.GRUDGE, 5000, "111111");
 			game.Run("tap UIController.EnterPIN");
 			for (int i = 0; i < 6; i++)
 			{
@@ -283,7 +269,7 @@ public class MultiplayerTests
 			game.Run("tap EnterPINScreen.Done");
 			Assert.Contains("You don't have enough cash for that wager.", game.Show());
 
-			TheyHost(MultiplayerRaceType.SUPPORTER, 0, "111111");
+			TheyHost(game, MultiplayerRaceType.SUPPORTER, 0, "111111");
 			game.Run("tap UIController.EnterPIN", "tap EnterPINScreen.Entry1", "tap EnterPINScreen.Entry1", "tap EnterPINScreen.Entry1",
 				"tap EnterPINScreen.Entry1", "tap EnterPINScreen.Entry1", "tap EnterPINScreen.Entry1", "tap EnterPINScreen.Done");
 			Assert.Contains("You are not a VIP.", game.Show());
@@ -291,7 +277,7 @@ public class MultiplayerTests
 
 			// With the gold for it the wager is taken in gold.
 			GameState.AddGold(50);
-			TheyHost(MultiplayerRaceType.GRUDGE, 5000, string.Empty);
+			TheyHost(game, MultiplayerRaceType.GRUDGE, 5000, string.Empty);
 			game.Run(ToMultiplayer[3], ToMultiplayer[4], "tap MultiplayerScreen.ShowGrudgeLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
 			Assert.True(PhotonNetwork.inRoom);
 			Assert.Equal(0, GameState.Gold);
@@ -304,7 +290,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.HEADS_UP, 500, string.Empty);
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
 			game.Run(ToMultiplayer);
 			JoinAndMeet(game, "Headsup");
 			PhotonOtherPlayer.Call("ReceiveUpdate", (int)TreeStatus.STAGED, (int)RunStage.STAGED, new Timeslip().Serialize(), 1);
@@ -329,7 +315,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.HEADS_UP, 500, string.Empty);
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
 			game.Run(ToMultiplayer);
 			game.Run("tap MultiplayerScreen.ShowHeadsupLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
 			Assert.True(UIController.Instance.pauseButton.activeSelf);
@@ -350,7 +336,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.HEADS_UP, 0, string.Empty);
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 0, string.Empty);
 			game.Run(ToMultiplayer);
 			JoinAndMeet(game, "Headsup");
 			// Reaction time counts: 0.5 + 12.0 loses to 0.1 + 12.3.
@@ -371,7 +357,7 @@ public class MultiplayerTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			TheyHost(MultiplayerRaceType.BRACKET, 0, string.Empty);
+			TheyHost(game, MultiplayerRaceType.BRACKET, 0, string.Empty);
 			game.Run(ToMultiplayer);
 			game.Run("tap MultiplayerScreen.ShowBracketLobby", "tap MultiplayerRaceLine.StartRace");
 			Assert.True(UIController.Instance.enterDialIn.activeSelf);
