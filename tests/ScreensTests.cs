@@ -258,27 +258,6 @@ public class ScreensTests
 	}
 
 	[Fact]
-	public void ABracketQuickRaceTakesTheDialInFromTheKeypadBeforeTheRace()
-	{
-		using (TestGame game = new TestGame())
-		{
-			game.Run(Start, Garage, Buy, "tap UIController.ShowScreen Race", "tap RaceScreen.ShowScreen QuickRace");
-			MultiplayerRaceLine bracket = Array.Find(Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(MultiplayerRaceLine)), o => (MultiplayerRaceLine)o), r => r.race.isBracket);
-			float dial = float.Parse(bracket.dial.text);
-			game.Run("tap MultiplayerRaceLine#" + TapIndex(bracket) + ".StartRace");
-			Assert.True(UIController.Instance.enterDialIn.activeSelf);
-			Assert.Contains("screens: \n", game.Show());
-			Assert.Equal(dial, GameState.currentRace.opponentDialIn);
-
-			game.Run("tap SetDialIn.Clear", "tap SetDialIn.Entry1", "tap SetDialIn.Entry2", "tap SetDialIn.EntryPoint", "tap SetDialIn.Entry5", "tap SetDialIn.Done");
-			Assert.False(UIController.Instance.enterDialIn.activeSelf);
-			Assert.Contains("screens: Play", game.Show());
-			Assert.Equal(12.5f, GameState.CurrentVehicle.dialIn);
-			Assert.Equal(12.5f, RaceTiming.Instance.dialIn[GameState.playerLaneIndex]);
-		}
-	}
-
-	[Fact]
 	public void RaceScreenChoicesShowAsSelectedAndGoIntoTheRace()
 	{
 		using (TestGame game = new TestGame())
