@@ -208,7 +208,7 @@ public static class SceneBuilder
 		ui.screens = new GameObject[] { main, race, upgrade, tune, play, raceOver, buyCoins, credits, settings };
 		ui.vehicles = new GameObject[0];
 
-		BuildMain(ui, main, race, upgrade, tune, settings, credits, buyCoins);
+		BuildMain(ui, main, race, upgrade, settings, credits, buyCoins);
 		BuildOverlays(ui, uiRoot);
 		BuildRaceScreen(ui, race);
 		BuildUpgrade(upgrade);
@@ -283,11 +283,12 @@ public static class SceneBuilder
 		helmet.materials = Materials("Helmet", 2);
 	}
 
-	static void BuildMain(UIController ui, GameObject main, GameObject race, GameObject upgrade, GameObject tune, GameObject settings, GameObject credits, GameObject buyCoins)
+	static void BuildMain(UIController ui, GameObject main, GameObject race, GameObject upgrade, GameObject settings, GameObject credits, GameObject buyCoins)
 	{
 		ui.homeUI = Node("Home", main);
-		// The bottom tabs; the Upgrade tab takes the shop back to its categories.
-		GameObject[] tabs = { race, upgrade, tune, settings, credits, buyCoins };
+		// The bottom tabs; the Upgrade tab takes the shop back to its categories. Tune is reached from
+		// the Race screen (RaceScreen.ModifyTune) and the results, where there is a bike to tune.
+		GameObject[] tabs = { race, upgrade, settings, credits, buyCoins };
 		List<GameObject> tabButtons = new List<GameObject>();
 		foreach (GameObject target in tabs)
 		{
