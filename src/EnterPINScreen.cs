@@ -21,6 +21,7 @@ public class EnterPINScreen : MonoBehaviour
             Instance = this;
 
         Clear();
+        isRemote = false;
     }
 
     #region UI Functions
@@ -36,7 +37,6 @@ public class EnterPINScreen : MonoBehaviour
     public void Clear()
     {
         current.text = string.Empty;
-        isRemote = false;
     }
 
     public void Entry(string character)

@@ -117,8 +117,12 @@ public class StoreTests
 			Assert.DoesNotContain("Success - thanks!", screen);
 			Assert.Contains("EnterPIN/Current: 1.2340", screen);
 
+			// Corrected with Clear, it is still sent as an unlock code.
 			game.Run("tap EnterPINScreen.Clear", "tap EnterPINScreen.Entry9");
 			Assert.Contains("EnterPIN/Current: 9", game.Show());
+			log = Logged(() => game.Run("tap EnterPINScreen.Done", "wait 0.5"));
+			Assert.Contains("Is Remote!", log);
+			Assert.Contains("Request failed: Refused", log);
 			game.Run("tap EnterPINScreen.Cancel");
 			Assert.DoesNotContain("EnterPIN/", game.Show());
 		}
