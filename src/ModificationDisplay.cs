@@ -258,7 +258,7 @@ public class ModificationDisplay : MonoBehaviour, IListItem {
 	public void OnBuyNow()
 	{
 		//Get purchase status
-		PurchaseStatus status = Purchase.Item(modification.cost, (modification.type == ModificationType.APPEARANCE));
+		PurchaseStatus status = Purchase.Item(Utility.MemberDiscount(modification.cost), (modification.type == ModificationType.APPEARANCE));
 		
 		//Install the item if purchase was successful
 		if(status == PurchaseStatus.COMPLETE)

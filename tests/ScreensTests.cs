@@ -109,6 +109,14 @@ public class ScreensTests
 			Assert.Equal(50f / 265f, stroked.power.value, 4);
 			Assert.True(stroked.installNowButton.activeSelf);
 			Assert.True(bike.HasModification(Modification.GetByName("Stroked Stock Block").id));
+
+			// A member pays the price the card shows.
+			GameState.IsMember = true;
+			game.Run("tap UpgradeListHandler.ApplyFilter ENGINE false", "tap ItemList.ShowItem 2");
+			ModificationDisplay billet = Shown<ModificationDisplay>(shop.list, 2);
+			Assert.Equal("$4,800", billet.cashCost.text);
+			game.Run("tap ModificationDisplay#" + TapIndex(billet) + ".OnBuyNow");
+			Assert.Equal(16500L - 4800L, GameState.Cash);
 		}
 	}
 
