@@ -59,14 +59,21 @@ public static class SceneBuilder
 		return Node(name, parent).AddComponent<UISlider>();
 	}
 
+	// A button with its caption, which show prints while the button is visible.
+	static GameObject Captioned(GameObject parent, string name, string caption)
+	{
+		GameObject go = Node(name, parent);
+		Label(go, "Label").text = caption;
+		return go;
+	}
+
 	// A screen button the finger can touch: a box in the UI camera's plane, one unit a pixel.
 	static GameObject TouchButton(GameObject parent, string name, float x, float y, string caption)
 	{
-		GameObject go = Node(name, parent);
+		GameObject go = Captioned(parent, name, caption);
 		go.transform.position = new Vector3(x, y, 0f);
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = new Vector3(160f, 120f, 1f);
-		Label(go, "Label").text = caption;
 		return go;
 	}
 
@@ -242,10 +249,14 @@ public static class SceneBuilder
 		timing.leftLights = new GameObject[7];
 		timing.rightLights = new GameObject[7];
 		GameObject tree = Node("Tree", world);
+		GameObject left = Node("Left", tree);
+		GameObject right = Node("Right", tree);
+		// The bulbs in the order RaceTiming lights them: pre-stage, stage, three ambers, green, red.
+		string[] bulbs = { "PreStage", "Stage", "Amber1", "Amber2", "Amber3", "Green", "Red" };
 		for (int i = 0; i < 7; i++)
 		{
-			timing.leftLights[i] = Mesh(tree, "Left" + i, 1).gameObject;
-			timing.rightLights[i] = Mesh(tree, "Right" + i, 1).gameObject;
+			timing.leftLights[i] = Mesh(left, bulbs[i], 1).gameObject;
+			timing.rightLights[i] = Mesh(right, bulbs[i], 1).gameObject;
 		}
 		timing.lightOn = Material("LightOn");
 		timing.lightOff = Material("LightOff");
@@ -372,11 +383,6 @@ public static class SceneBuilder
 		ui.enterDialIn.AddComponent<SetDialIn>().current = Label(ui.enterDialIn, "Current");
 		ui.enterCode = Node("EnterPIN", uiRoot, false);
 		ui.enterCode.AddComponent<EnterPINScreen>().current = Label(ui.enterCode, "Current");
-
-		ui.tutorial = Node("Tutorial", uiRoot, false);
-		Tutorial tutorial = ui.tutorial.AddComponent<Tutorial>();
-		tutorial.textBox = Label(ui.tutorial, "Text");
-		tutorial.button = Node("Next", ui.tutorial);
 	}
 
 	static void BuildRaceScreen(UIController ui, GameObject race)
@@ -513,6 +519,12 @@ public static class SceneBuilder
 		TouchButton(ui.raceUI, "Shift", 1150f, 100f, "Shift");
 		TouchButton(ui.raceUI, "LaunchControl", 130f, 100f, "Launch");
 		ui.brakeButton = TouchButton(ui.raceUI, "Brake", 1150f, 300f, "Brake");
+
+		// The tutorial's box belongs to the race, so it goes when the race's screen goes.
+		ui.tutorial = Node("Tutorial", play, false);
+		Tutorial tutorial = ui.tutorial.AddComponent<Tutorial>();
+		tutorial.textBox = Label(ui.tutorial, "Text");
+		tutorial.button = Node("Next", ui.tutorial);
 	}
 
 	static CircularGauage Gauge(GameObject parent, string name, float min, float max, float minAngle, float maxAngle)
@@ -553,12 +565,12 @@ public static class SceneBuilder
 		results.tiresState = Label(state, "Tires");
 		results.repairCost = Label(state, "RepairCost");
 		results.repairCostGold = Label(state, "RepairCostGold");
-		results.repair = Node("Repair", state);
+		results.repair = Captioned(state, "Repair", "Repair");
 		results.sendRep = Button(raceOver, "SendRep");
-		results.watchVideo = Node("WatchVideo", raceOver);
-		results.nextRace = Node("NextRace", raceOver);
-		results.retry = Node("Retry", raceOver);
-		results.tune = Node("Tune", raceOver);
+		results.watchVideo = Captioned(raceOver, "WatchVideo", "Watch a video");
+		results.nextRace = Captioned(raceOver, "NextRace", "Next race");
+		results.retry = Captioned(raceOver, "Retry", "Retry");
+		results.tune = Captioned(raceOver, "Tune", "Tune");
 		results.sponsorWindow = Node("SponsorWindow", raceOver, false);
 		results.sponsorText = Label(results.sponsorWindow, "Text");
 		results.ybLogo = Node("TorveTroComLogo", results.sponsorWindow, false);
@@ -615,7 +627,8 @@ public static class SceneBuilder
 		bike.GearRatio = new float[] { 3.6f, 2.5f, 1.8f, 1.5f, 1.2f, 0.9f };
 		bike.MaxEngineRPM = 11000f;
 		bike.MinEngineRPM = 2000f;
-		GameObject shadow = Node("Shadow", null);
+		// A child of its bike: ShadowPlacement sets only the shadow's height and yaw.
+		GameObject shadow = Node("Shadow", dragBike);
 		dragBike.AddComponent<ShadowPlacement>().shadow = shadow.transform;
 
 		GameObject second = Node("Bike", null);

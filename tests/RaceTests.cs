@@ -79,7 +79,8 @@ public class RaceTests
 			Assert.Contains("Note: 4 more races until a hired gun race!", screen);
 			Assert.Equal(1000L + 270L, GameState.Cash);
 			Assert.Equal(2, GameState.CareerProgress);
-			Assert.True(TestGame.Find<DisplayResults>().nextRace.activeSelf);
+			Assert.Contains("RaceOver/NextRace/Label: Next race", screen);
+			Assert.DoesNotContain("RaceOver/Retry/", screen);
 		}
 	}
 
@@ -110,8 +111,8 @@ public class RaceTests
 			Assert.Contains("Payout: ---", screen);
 			Assert.Equal(1000L + 275L, GameState.Cash);
 			Assert.Equal(3, GameState.CareerProgress);
-			Assert.True(TestGame.Find<DisplayResults>().retry.activeSelf);
-			Assert.False(TestGame.Find<DisplayResults>().nextRace.activeSelf);
+			Assert.Contains("RaceOver/Retry/Label: Retry", screen);
+			Assert.DoesNotContain("RaceOver/NextRace/", screen);
 
 			game.Run("tap DisplayResults.RetryRace");
 			Assert.Equal(3, GameState.currentRace.id);
@@ -367,6 +368,7 @@ public class RaceTests
 			string screen = game.Show();
 			Assert.Contains("screens: Main", screen);
 			Assert.DoesNotContain("TutorialNag", screen);
+			Assert.DoesNotContain("Tutorial/", screen);
 		}
 	}
 

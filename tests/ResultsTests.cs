@@ -357,6 +357,8 @@ public class ResultsTests
 			Assert.Contains("gui: 60 ft", screen);
 			Assert.Contains("gui: ElapsdedTime: 7.9", screen);
 			Assert.True(dragBike.CurrentSpeed > 5f);
+			Assert.True(shadow.position.z > 4f);
+			Assert.Equal(dragBike.transform.position.z, shadow.position.z, 3);
 			Assert.True(TestGame.Find<Bike>().transform.position.z > 4f);
 
 			game.Run("tap LoadScene.OnClick", "wait 0.02");
