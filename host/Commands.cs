@@ -390,7 +390,8 @@ public class Commands
 		return null;
 	}
 
-	// The names of the active screens, then every visible label as "path: text".
+	// The names of the active screens, every visible label as "path: text", the OnGUI buttons, and
+	// during a race the lit bulbs of the tree in each lane and the dashboard's shift light.
 	public string Show()
 	{
 		StringBuilder text = new StringBuilder();
@@ -418,7 +419,31 @@ public class Commands
 		{
 			text.Append("gui: ").Append(drawn).Append('\n');
 		}
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(RaceTiming)))
+		{
+			RaceTiming timing = (RaceTiming)o;
+			text.Append("tree left: ").Append(LitBulbs(timing.leftLights, timing.lightOn)).Append('\n');
+			text.Append("tree right: ").Append(LitBulbs(timing.rightLights, timing.lightOn)).Append('\n');
+		}
+		if (UIController.Instance != null && UIController.Instance.shiftLight != null && UIController.Instance.shiftLight.gameObject.activeInHierarchy)
+		{
+			text.Append("shift light: ").Append(UIController.Instance.shiftLight.color.a == 1f ? "on" : "off").Append('\n');
+		}
 		return text.ToString();
+	}
+
+	// The names of a lane's bulbs whose renderer has the material RaceTiming lights them with.
+	static string LitBulbs(GameObject[] bulbs, Material lightOn)
+	{
+		List<string> lit = new List<string>();
+		foreach (GameObject bulb in bulbs)
+		{
+			if (bulb.activeInHierarchy && bulb.renderer.material == lightOn)
+			{
+				lit.Add(((UnityEngine.Object)bulb).name);
+			}
+		}
+		return lit.Count > 0 ? string.Join(", ", lit) : "off";
 	}
 
 	static string PathOf(Transform t)

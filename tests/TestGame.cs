@@ -102,34 +102,40 @@ public sealed class TestGame : IDisposable
 		return condition();
 	}
 
-	// The player's side of a race, with the race buttons: burnout, roll to pre-stage, stage, hold
-	// launch control, let go on green (or early), shift at the shift light, then the results.
+	// The player's side of a race, with the race buttons and reading only show: burnout, roll to
+	// pre-stage, stage, hold launch control, let go on green (or on the first amber), shift at the
+	// shift light, then the results.
 	public void DriveRace(bool jumpTheStart = false)
 	{
-		RaceTiming timing = RaceTiming.Instance;
-		int lane = timing.playerLaneIndex;
+		string lane = RaceTiming.Instance.playerLaneIndex == 0 ? "tree left: " : "tree right: ";
+		Func<string, bool> lit = bulb => Array.IndexOf(Line(lane).Split(new string[] { ", " }, StringSplitOptions.None), bulb) >= 0;
 		Run("touch Shift", "wait 3.3", "release");
-		Assert.True(WaitFor(() => timing.runStage[lane] == RunStage.PRESTAGED, 30f), "pre-staged");
+		Assert.True(WaitFor(() => lit("PreStage"), 30f), "pre-staged");
 		Run("touch Shift", "release");
-		Assert.True(WaitFor(() => timing.runStage[lane] >= RunStage.STAGED, 30f), "staged");
+		Assert.True(WaitFor(() => lit("Stage"), 30f), "staged");
 		Run("touch LaunchControl");
-		if (jumpTheStart)
-		{
-			Assert.True(WaitFor(() => timing.runStage[lane] == RunStage.TREESTARTED, 30f), "tree started");
-		}
-		else
-		{
-			Assert.True(WaitFor(() => timing.greenOn[lane], 30f), "green");
-		}
+		Assert.True(WaitFor(() => lit(jumpTheStart ? "Amber1" : "Green"), 30f), jumpTheStart ? "amber" : "green");
 		Run("release");
 		Assert.True(WaitFor(() => {
-			if (UIController.Instance.shiftLight.color.a == 1f)
+			if (Line("shift light: ") == "on")
 			{
 				Run("touch Shift", "release");
 			}
-			return timing.raceOver;
+			return Line("screens: ").Contains("RaceOver");
 		}, 60f), "race over");
-		Commands.Wait(UIController.Instance.raceOverDelay + 0.1f);
+	}
+
+	// The rest of the line of show that starts so, or "" when there is none.
+	string Line(string start)
+	{
+		foreach (string line in Show().Split('\n'))
+		{
+			if (line.StartsWith(start))
+			{
+				return line.Substring(start.Length);
+			}
+		}
+		return string.Empty;
 	}
 
 	public static T Find<T>() where T : Component
