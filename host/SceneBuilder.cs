@@ -584,9 +584,8 @@ public static class SceneBuilder
 		string[] golds = { "100gold", "250gold", "500gold", "750gold" };
 		foreach (string gold in golds)
 		{
-			GameObject button = Node("Buy" + gold, buyCoins);
+			GameObject button = Captioned(buyCoins, "Buy" + gold, gold.Replace("gold", " gold"));
 			button.AddComponent<PurchaseButton>().itemID = "com.rendavo.twisted." + gold;
-			Label(button, "Label").text = gold.Replace("gold", " gold");
 		}
 		Node("RestorePurchases", buyCoins);
 	}
