@@ -108,7 +108,7 @@ public sealed class TestGame : IDisposable
 	public void DriveRace(bool jumpTheStart = false)
 	{
 		string lane = RaceTiming.Instance.playerLaneIndex == 0 ? "tree left: " : "tree right: ";
-		Func<string, bool> lit = bulb => Array.IndexOf(Line(lane).Split(new string[] { ", " }, StringSplitOptions.None), bulb) >= 0;
+		Func<string, bool> lit = bulb => Array.IndexOf(Line(Show(), lane).Split(new string[] { ", " }, StringSplitOptions.None), bulb) >= 0;
 		Run("touch Shift", "wait 3.3", "release");
 		Assert.True(WaitFor(() => lit("PreStage"), 30f), "pre-staged");
 		Run("touch Shift", "release");
@@ -117,18 +117,19 @@ public sealed class TestGame : IDisposable
 		Assert.True(WaitFor(() => lit(jumpTheStart ? "Amber1" : "Green"), 30f), jumpTheStart ? "amber" : "green");
 		Run("release");
 		Assert.True(WaitFor(() => {
-			if (Line("shift light: ") == "on")
+			string screen = Show();
+			if (Line(screen, "shift light: ") == "on")
 			{
 				Run("touch Shift", "release");
 			}
-			return Line("screens: ").Contains("RaceOver");
+			return Line(screen, "screens: ").Contains("RaceOver");
 		}, 60f), "race over");
 	}
 
-	// The rest of the line of show that starts so, or "" when there is none.
-	string Line(string start)
+	// The rest of the line of a show's text that starts so, or "" when there is none.
+	static string Line(string screen, string start)
 	{
-		foreach (string line in Show().Split('\n'))
+		foreach (string line in screen.Split('\n'))
 		{
 			if (line.StartsWith(start))
 			{
