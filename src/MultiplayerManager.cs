@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class MultiplayerManager : Photon.MonoBehaviour {
 	// UI has access
@@ -162,7 +163,7 @@ public class MultiplayerManager : Photon.MonoBehaviour {
             	{ "treeType", (int)race.treeType },
             	{ "lane", race.hostLane },
 				{ "isMember", GameState.IsMember },
-				{ "color", GameState.CurrentVehicle.color.r + "," + GameState.CurrentVehicle.color.g + "," + GameState.CurrentVehicle.color.b },
+				{ "color", GameState.CurrentVehicle.color.r.ToString(CultureInfo.InvariantCulture) + "," + GameState.CurrentVehicle.color.g.ToString(CultureInfo.InvariantCulture) + "," + GameState.CurrentVehicle.color.b.ToString(CultureInfo.InvariantCulture) },
 				{ "wheelieBars", GameState.CurrentVehicle.hasWheelieBar },
 				{ "location", race.locationID }
 	        };
@@ -219,7 +220,7 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 					string c = (string)r.customProperties["color"]; // color
 					if( c != null ) {
 						string[] vals = c.Split(new char[] { ',' });
-						newRace.opponentColor = new Color(float.Parse(vals[0]), float.Parse(vals[1]), float.Parse(vals[2]));
+						newRace.opponentColor = new Color(float.Parse(vals[0], CultureInfo.InvariantCulture), float.Parse(vals[1], CultureInfo.InvariantCulture), float.Parse(vals[2], CultureInfo.InvariantCulture));
 					}
 				} catch (UnityException u) {
 					Debug.Log("Could not set color: " + u.Message);
@@ -283,7 +284,7 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 					s.HasWheelieBar = System.Boolean.Parse(carData[7]);
 					
 					string[] vals = carData[2].Split(new char[] { ',' });
-					s.Color = new Color(float.Parse(vals[0]), float.Parse(vals[1]), float.Parse(vals[2]));
+					s.Color = new Color(float.Parse(vals[0], CultureInfo.InvariantCulture), float.Parse(vals[1], CultureInfo.InvariantCulture), float.Parse(vals[2], CultureInfo.InvariantCulture));
 					
 					if (carData.Length > 11) {
 						s.Hood = carData[10];

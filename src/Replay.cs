@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Records recordTarget once per physics step, saves and loads the samples as text lines, and plays
@@ -451,11 +452,11 @@ else
 	/// </summary>
 	private string SerializeInfo(Vector3 position, Quaternion rotation, float timeStamp) {
 
-		string info = position.x.ToString() + "," + position.y.ToString() + "," + position.z.ToString();
+		string info = position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture) + "," + position.z.ToString(CultureInfo.InvariantCulture);
 		
-		string angleInfo = (rotation.eulerAngles.x).ToString("0.0") + "," + rotation.eulerAngles.y.ToString("0.0") + "," + rotation.eulerAngles.z.ToString("0.0");
+		string angleInfo = (rotation.eulerAngles.x).ToString("0.0", CultureInfo.InvariantCulture) + "," + rotation.eulerAngles.y.ToString("0.0", CultureInfo.InvariantCulture) + "," + rotation.eulerAngles.z.ToString("0.0", CultureInfo.InvariantCulture);
 
-		return info + "," + angleInfo + "," + timeStamp.ToString("0.00");
+		return info + "," + angleInfo + "," + timeStamp.ToString("0.00", CultureInfo.InvariantCulture);
 
 	}
 
@@ -464,19 +465,19 @@ else
 	/// </summary>
 	private Vector3 DeserializePosition(string[] data) {
 
-		return new Vector3(float.Parse(data[0]), float.Parse(data[1]), float.Parse(data[2]));
+		return new Vector3(float.Parse(data[0], CultureInfo.InvariantCulture), float.Parse(data[1], CultureInfo.InvariantCulture), float.Parse(data[2], CultureInfo.InvariantCulture));
 
 	}
 
 	private Quaternion DeserializeRotation(string[] data) {
 
-		return Quaternion.Euler(float.Parse(data[3]), float.Parse(data[4]), float.Parse(data[5]));
+		return Quaternion.Euler(float.Parse(data[3], CultureInfo.InvariantCulture), float.Parse(data[4], CultureInfo.InvariantCulture), float.Parse(data[5], CultureInfo.InvariantCulture));
 
 	}
 
 	private float DeserializeTimeStamp(string[] data) {
 
-		return float.Parse(data[6]);
+		return float.Parse(data[6], CultureInfo.InvariantCulture);
 
 	}
 

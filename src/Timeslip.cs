@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 [System.Serializable]
@@ -47,19 +48,19 @@ public class Timeslip
 	public Timeslip(string serialized)
 	{						
 		string [] values = serialized.Split(',');			
-		this.reactionTime = float.Parse(values[0]);
-		this.sixtyFootTime = float.Parse(values[1]);				
-		this.trap660Time = float.Parse(values[2]);
-		this.sixSixtyFootTime = float.Parse(values[3]);		
-		this.thousandFootTime = float.Parse(values[4]);	
-		this.trap1Time = float.Parse(values[5]);	
-		this.finishTime = float.Parse(values[6]);	
-		this.dialTime = float.Parse(values[7]);	
-		this.startTime = float.Parse(values[8]);	
-		this.trap660MPH = float.Parse(values[9]);	
-		this.trap1320MPH = float.Parse(values[10]);	
-		this.overUnderTime = float.Parse(values[11]);	
-		this.margin = float.Parse(values[12]);	
+		this.reactionTime = float.Parse(values[0], CultureInfo.InvariantCulture);
+		this.sixtyFootTime = float.Parse(values[1], CultureInfo.InvariantCulture);				
+		this.trap660Time = float.Parse(values[2], CultureInfo.InvariantCulture);
+		this.sixSixtyFootTime = float.Parse(values[3], CultureInfo.InvariantCulture);		
+		this.thousandFootTime = float.Parse(values[4], CultureInfo.InvariantCulture);	
+		this.trap1Time = float.Parse(values[5], CultureInfo.InvariantCulture);	
+		this.finishTime = float.Parse(values[6], CultureInfo.InvariantCulture);	
+		this.dialTime = float.Parse(values[7], CultureInfo.InvariantCulture);	
+		this.startTime = float.Parse(values[8], CultureInfo.InvariantCulture);	
+		this.trap660MPH = float.Parse(values[9], CultureInfo.InvariantCulture);	
+		this.trap1320MPH = float.Parse(values[10], CultureInfo.InvariantCulture);	
+		this.overUnderTime = float.Parse(values[11], CultureInfo.InvariantCulture);	
+		this.margin = float.Parse(values[12], CultureInfo.InvariantCulture);	
 		// bool.Parse accepts the "True"/"False" text that bool.ToString writes.
 		this.won = bool.Parse(values[13]);	
 		if (values.Length > 14) 
@@ -76,13 +77,13 @@ public class Timeslip
 	public string Serialize()
 	{
 		string serialized = string.Empty;
-		serialized = this.reactionTime.ToString () + "," + this.sixtyFootTime.ToString()
-			+ "," + this.trap660Time.ToString() + "," + this.sixSixtyFootTime.ToString()
-			+ "," + this.thousandFootTime.ToString() + "," + this.trap1Time.ToString()
-			+ "," + this.finishTime.ToString() + "," + this.dialTime.ToString()
-			+ "," + this.startTime.ToString() + "," + this.trap660MPH.ToString()
-			+ "," + this.trap1320MPH.ToString() + "," + this.overUnderTime.ToString()
-			+ "," + this.margin.ToString() + "," + this.won.ToString()
+		serialized = this.reactionTime.ToString(CultureInfo.InvariantCulture) + "," + this.sixtyFootTime.ToString(CultureInfo.InvariantCulture)
+			+ "," + this.trap660Time.ToString(CultureInfo.InvariantCulture) + "," + this.sixSixtyFootTime.ToString(CultureInfo.InvariantCulture)
+			+ "," + this.thousandFootTime.ToString(CultureInfo.InvariantCulture) + "," + this.trap1Time.ToString(CultureInfo.InvariantCulture)
+			+ "," + this.finishTime.ToString(CultureInfo.InvariantCulture) + "," + this.dialTime.ToString(CultureInfo.InvariantCulture)
+			+ "," + this.startTime.ToString(CultureInfo.InvariantCulture) + "," + this.trap660MPH.ToString(CultureInfo.InvariantCulture)
+			+ "," + this.trap1320MPH.ToString(CultureInfo.InvariantCulture) + "," + this.overUnderTime.ToString(CultureInfo.InvariantCulture)
+			+ "," + this.margin.ToString(CultureInfo.InvariantCulture) + "," + this.won.ToString()
 			+ "," + this.disqualified.ToString();
 		return serialized;
 	}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -219,7 +220,7 @@ public class Vehicle
 	{		
 		int isOwnedState = DataStore.GetInt( vehicle.resourceName, 0 ); // 0 to 1
 		string mods = DataStore.GetString( vehicle.resourceName+"Modifications", string.Empty );		// "id,status" pairs separated by '|'
-		string serializedColor = DataStore.GetString( vehicle.resourceName+"Color", ".0|.0|.0" );
+		string serializedColor = DataStore.GetString( vehicle.resourceName+"Color", "0|0|0" );
 		float dial = float.Parse( DataStore.GetString( vehicle.resourceName+"Dial", "0" ));
 		// WheelsetID is restored from storage here, not recomputed from the mods; it is only
 		// recomputed on save.
@@ -248,7 +249,7 @@ public class Vehicle
 
 		string[] colors = serializedColor.Split( new char[] { '|' } );
 		if ( colors.Length == 3 ) {
-			// float.Parse uses the current culture, and the default ".0|.0|.0" gives black.
+			// float.Parse uses the current culture, and the default "0|0|0" gives black in any culture.
 			vehicle.color = new Color(float.Parse( colors[0] ), float.Parse( colors[1] ), float.Parse( colors[2] ));
 		}
 		if ( mods != string.Empty )
@@ -318,7 +319,7 @@ public class Vehicle
 		// Reloads from storage first, so unsaved in-memory changes are dropped from the output.
 		LoadUserData();
 		string colors = string.Empty;
-		colors = color.r.ToString() + "," + color.g.ToString() + "," + color.b.ToString();
+		colors = color.r.ToString(CultureInfo.InvariantCulture) + "," + color.g.ToString(CultureInfo.InvariantCulture) + "," + color.b.ToString(CultureInfo.InvariantCulture);
 		string serialized = colors;
 		serialized += "|";
 		serialized += mainMaterialIndex;

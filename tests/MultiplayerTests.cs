@@ -121,9 +121,12 @@ public class MultiplayerTests
 	[Fact]
 	public void HostingAPrivateRaceMakesItsRoomAndWaitsWithItsPin()
 	{
+		// The room lists the paint as text where numbers are written with a decimal comma.
+		TestGame.UseDecimalComma();
 		using (TestGame game = new TestGame())
 		{
 			game.Run(ToMultiplayer);
+			game.Run("tap UIController.SetColor 0.25,0.5,0.75");
 			game.Run("tap MultiplayerScreen.ShowGrudgeLobby", "tap Lobby.HostRace");
 			string screen = game.Show();
 			Assert.Contains("HostScreen/Title: Host Grudge Race", screen);
@@ -146,6 +149,7 @@ public class MultiplayerTests
 			Assert.Equal(8, properties["location"]);
 			Assert.Equal((int)TreeType.PRO, properties["treeType"]);
 			Assert.Equal(900, properties["wager"]);
+			Assert.Equal("0.25,0.5,0.75", properties["color"]);
 			Assert.Equal(1, RaceTiming.Instance.playerLaneIndex);
 			Assert.Equal(100L, GameState.Cash);
 			Assert.Contains("InfoBox/Text: Waiting for competitor to join. / Race PIN: " + pin, game.Show());
@@ -183,6 +187,8 @@ public class MultiplayerTests
 	[Fact]
 	public void JoiningFromALobbyRowRacesTheOtherPlayerToTheResults()
 	{
+		// Their timeslips come as text where numbers are written with a decimal comma.
+		TestGame.UseDecimalComma();
 		using (TestGame game = new TestGame())
 		{
 			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);

@@ -299,6 +299,8 @@ public class RaceTests
 	public void ATestAndTuneRunSavesTheGhostThatTheNextRunReplays()
 	{
 		string dataPath;
+		// Saved and read back where numbers are written with a decimal comma.
+		TestGame.UseDecimalComma();
 		using (TestGame game = TestGame.WithBike())
 		{
 			dataPath = game.DataPath;
@@ -315,6 +317,7 @@ public class RaceTests
 			Assert.True(UIController.Instance.replayManagerReplay.replayLoaded);
 		}
 
+		TestGame.UseDecimalComma();
 		using (TestGame game = new TestGame(dataPath))
 		{
 			game.Run("tap UIController.TutorialLater", "tap UIController.ShowScreen Race", "tap RaceScreen.StartTuningRace");

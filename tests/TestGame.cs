@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -16,6 +17,7 @@ public sealed class TestGame : IDisposable
 	public readonly string DataPath;
 	public readonly StringWriter Output = new StringWriter();
 	public readonly Commands Commands;
+	static readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	public TestGame() : this(NewDataPath())
 	{
@@ -144,8 +146,16 @@ public sealed class TestGame : IDisposable
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
+	// The next game writes and reads numbers as a device set to German does, with a decimal comma,
+	// until it is disposed.
+	public static void UseDecimalComma()
+	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+	}
+
 	public void Dispose()
 	{
+		CultureInfo.CurrentCulture = culture;
 		Assert.Empty(Engine.Errors);
 	}
 }
