@@ -420,8 +420,7 @@ public static class SceneBuilder
 		online.bracketCount = Label(online.main, "BracketCount");
 		online.headsupCount = Label(online.main, "HeadsUpCount");
 		online.index1050Count = Label(online.main, "Index990Count");
-		online.index890Count = Label(online.main, "Index890Count");
-		online.index590Count = Label(online.main, "Index690Count");
+		online.index890Count = Label(online.main, "Index690Count");
 		online.newbieCount = Label(online.main, "NewbieCount");
 		online.vipCount = Label(online.main, "VIPCount");
 		online.newbieLobbyJoinScreen = Node("NewbieJoin", online.main);
@@ -703,6 +702,7 @@ public static class SceneBuilder
 		Node("bikerider", car).AddComponent<Animation>();
 		style.bodyRenderer = Mesh(car, "body", 2);
 		style.forkRenderer = Mesh(car, "fork", 1);
+		style.fairingsMaterialIndex = 1;
 		style.swingArm = Mesh(car, "swingarm", 1);
 		style.mainMaterial = new Material(resourceName + "Paint");
 		Node("Hood", car);

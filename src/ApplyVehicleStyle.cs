@@ -252,7 +252,7 @@ public class ApplyVehicleStyle : MonoBehaviour {
 
             mainMaterial = alternativeMaterial;
 
-            bodyRenderer.material = alternativeMaterial;
+            bodyRenderer.materials = tempMaterials;
             forkRenderer.material = alternativeMaterial;
 
             SetForkColor(color);

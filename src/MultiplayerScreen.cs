@@ -165,7 +165,7 @@ public class MultiplayerScreen : Photon.MonoBehaviour
 				grudgeCount.text = RaceCount (MultiplayerRaceType.GRUDGE) + " races";
 				headsupCount.text = RaceCount (MultiplayerRaceType.HEADS_UP) + " races";
 				index1050Count.text = RaceCount (MultiplayerRaceType.INDEX990) + " races";
-				index590Count.text = RaceCount (MultiplayerRaceType.INDEX690) + " races";
+				index890Count.text = RaceCount (MultiplayerRaceType.INDEX690) + " races";
 				newbieCount.text = RaceCount (MultiplayerRaceType.NEWBIE) + " races";
 				vipCount.text = RaceCount (MultiplayerRaceType.SUPPORTER) + " races";
 		}

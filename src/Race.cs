@@ -361,7 +361,7 @@ public class Race {
 			vehicle.baseStrength = 75;			
 			break;
 		case 38:	// unlocked at completion 36
-			vehicle = new Vehicle("Cati748","Jr", 950, 460, 4f);
+			vehicle = new Vehicle("Cati748","Jr", 460, 950, 4f);
 			vehicle.baseStrength = 77;			
 			break;
 		case 53:

@@ -166,7 +166,7 @@ public class RaceSetup : MonoBehaviour {
                 }
                 else
                 {
-                    playerStyle.showWheelieBars = true;
+                    playerStyle.showWheelieBars = false;
                 }
 
                 playerStyle.SetAccessories(Style.Translate(playerStyle, null));
@@ -301,6 +301,7 @@ public class RaceSetup : MonoBehaviour {
             aiCar.GetComponent<Drivetrain>().gearRatios[4] = aiTune.thirdRatio ;
             aiCar.GetComponent<Drivetrain>().gearRatios[5] = aiTune.fourthRatio ;
             aiCar.GetComponent<Drivetrain>().gearRatios[6] = aiTune.fifthRatio ;
+            aiCar.GetComponent<Drivetrain>().gearRatios[7] = aiTune.sixthRatio ;
 
             Debug.Log("=========================");
         }

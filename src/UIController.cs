@@ -359,9 +359,10 @@ public class UIController : MonoBehaviour
             }
             if (GameState.currentRace.type == RaceType.MULTIPLAYER)
             {
-                // A multiplayer wager taken in StartRace is credited back on exit, with the same
-                // member discount applied so the refund matches the amount spent.
-                if (GameState.currentRace.payout > 0)
+                // A multiplayer wager taken in StartRace is credited back on exit while no opponent
+                // is present (the quit warning says leaving then costs it), with the same member
+                // discount applied so the refund matches the amount spent.
+                if (GameState.currentRace.payout > 0 && MultiplayerManager.Instance.networkCar == null)
                 {
                     GameState.AddCash(Utility.MemberDiscount(GameState.currentRace.payout));
                 }
@@ -451,7 +452,7 @@ public class UIController : MonoBehaviour
                     {
                         // Network-spawned bikes are removed through Photon so the removal reaches
                         // the other clients; local ones are simply destroyed.
-                        if (carController.gameObject.transform.Find("PhotonView") != null)
+                        if (carController.gameObject.GetComponent<PhotonView>() != null)
                         {
                             PhotonNetwork.Destroy(carController.gameObject.GetComponent<PhotonView>());
                         }
@@ -769,7 +770,7 @@ public class UIController : MonoBehaviour
 				style.showWheelieBars = false;
 				style.SetAccessories(Style.Translate(style, null), false);
                 style.SetColor(new Color(0, 0, 0));
-				SetColor(new Color(0, 0, 0));
+				SetColor(Vehicle.Vehicles[vehicleIndex].color);
 			}
         }
 

@@ -366,23 +366,22 @@ public class Vehicle
 	}
 
 	/// <summary>
-	/// Reads GameState.CurrentVehicle, not this instance. When more than one adder is present,
-	/// Turbo beats Nitrous, which beats Blown.
+	/// When more than one adder is present, Turbo beats Nitrous, which beats Blown.
 	/// </summary>
 	public string PowerAdder
 	{
 		get
 		{
 			string pwrAdder = "Naturally Aspirated";
-			if ( GameState.CurrentVehicle.hasBlower )
+			if ( hasBlower )
 			{
 				pwrAdder = "Blown";
 			}
-			if ( GameState.CurrentVehicle.hasNitrous )
+			if ( hasNitrous )
 			{
 				pwrAdder = "Nitrous";
 			}
-			if ( GameState.CurrentVehicle.hasTurbo )
+			if ( hasTurbo )
 			{
 				pwrAdder = "Turbo";
 			}
@@ -589,21 +588,20 @@ public class Vehicle
 	}
 
 	/// <summary>
-	/// Acts on GameState.CurrentVehicle, not this instance. Ids past the end of the modification
-	/// table are skipped.
+	/// Ids past the end of the modification table are skipped.
 	/// </summary>
 	public void UninstallGroup( ModificationGroup group )
 	{
-		if ( GameState.CurrentVehicle != null )
+		if ( modifications != null )
 		{
-			for (int i=0; i<GameState.CurrentVehicle.modifications.Length; i++)
+			for (int i=0; i<modifications.Length; i++)
 			{
-				if ( GameState.CurrentVehicle.modifications[i] < Modification.Modifications.Length )
+				if ( modifications[i] < Modification.Modifications.Length )
 				{
-					Modification mod = Modification.Modifications[GameState.CurrentVehicle.modifications[i]];
+					Modification mod = Modification.Modifications[modifications[i]];
 					if ( mod.group == group )
 					{
-						GameState.CurrentVehicle.RemoveModification( mod.id );
+						RemoveModification( mod.id );
 					}
 				}			
 			}

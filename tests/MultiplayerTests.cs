@@ -87,6 +87,10 @@ public class MultiplayerTests
 			Assert.Contains("Main/GrudgeCount: -- races", game.Show());
 			Assert.False(online.newbieLobbyJoinScreen.activeSelf);
 			Assert.True(online.vipLobbyJoinScreen.activeSelf);
+
+			TheyHost(game, MultiplayerRaceType.INDEX690, 0, string.Empty);
+			game.Run("tap RaceScreen.ShowScreen Career", "tap RaceScreen.ShowScreen Multiplayer");
+			Assert.Contains("Main/Index690Count: 1 races", game.Show());
 		}
 	}
 
@@ -317,7 +321,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void LeavingRefundsTheWagerAndLeavesTheRoom()
+	public void LeavingRefundsTheWagerUntilTheOtherBikeIsThereAndLeavesTheRoom()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -325,15 +329,24 @@ public class MultiplayerTests
 			game.Run(ToMultiplayer);
 			game.Run("tap MultiplayerScreen.ShowHeadsupLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
 			Assert.True(UIController.Instance.pauseButton.activeSelf);
-			PhotonOtherPlayer.SpawnBike("Bandit", Vector3.zero);
-			game.Run("wait 0.1");
-			Assert.False(UIController.Instance.pauseButton.activeSelf);
 			Assert.Equal(500L, GameState.Cash);
-
 			game.Run("tap UIController.ExitGame");
 			Assert.Equal(1000L, GameState.Cash);
 			Assert.False(PhotonNetwork.inRoom);
 			Assert.Contains("screens: Main", game.Show());
+
+			// With their bike there, the pause screen warns that leaving costs the wager, and it does.
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
+			game.Run("tap UIController.ShowScreen Race", "tap RaceScreen.ShowScreen Multiplayer", "wait 1.1");
+			game.Run("tap MultiplayerScreen.ShowHeadsupLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
+			PhotonOtherPlayer.SpawnBike("Bandit", Vector3.zero);
+			game.Run("wait 0.1");
+			Assert.False(UIController.Instance.pauseButton.activeSelf);
+			game.Run("tap UIController.PauseGame");
+			Assert.Contains("PauseScreen/QuitWarning/Cost: $500", game.Show());
+			game.Run("tap UIController.ExitGame");
+			Assert.Equal(500L, GameState.Cash);
+			Assert.False(PhotonNetwork.inRoom);
 		}
 	}
 

@@ -157,6 +157,11 @@ public class RaceTests
 			Assert.Equal(20, GameState.EngineState);
 			Assert.Equal(20, GameState.TireState);
 			Assert.False(TestGame.Find<DisplayResults>().repair.activeSelf);
+
+			// Later borrowed bikes have more power at about the same weight.
+			Vehicle borrowed = Race.HiredGunVehicle(38);
+			Assert.Equal(460, borrowed.basePower);
+			Assert.Equal(950, borrowed.baseWeight);
 		}
 	}
 

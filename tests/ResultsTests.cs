@@ -279,6 +279,10 @@ public class ResultsTests
 
 			ApplyVehicleStyle opponent = RaceTiming.Instance.aiCarController.GetComponent<ApplyVehicleStyle>();
 			Assert.Equal(GameState.currentRace.opponentColor, opponent.mainMaterial.color);
+			// The colour goes on the body's fairings slot; the frame's slot keeps its paint.
+			Material[] body = opponent.bodyRenderer.materials;
+			Assert.Equal(GameState.currentRace.opponentColor, body[opponent.fairingsMaterialIndex].color);
+			Assert.NotEqual(GameState.currentRace.opponentColor, body[0].color);
 			Assert.Equal(GameState.currentRace.opponentPoweradder.ToUpper().Contains("NITROUS"), opponent.NOSBottle.activeSelf);
 			Assert.Equal(GameState.currentRace.opponentRiderColor, opponent.rider.materials[0].name);
 		}

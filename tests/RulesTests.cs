@@ -10,8 +10,8 @@ public class RulesTests
 		using (new TestGame())
 		{
 			Vehicle bike = Vehicle.Vehicles[0];
-			// Installing clears the group on the current bike.
-			GameState.CurrentVehicle = bike;
+			// Installing clears the group on the bike itself, whichever bike is current.
+			GameState.CurrentVehicle = Vehicle.Vehicles[1];
 			bike.InstallModifications(new int[] { Modification.GetByName("Billet Race Block").id, Modification.GetByName("Billet Heads").id });
 			Assert.Equal(350f * 1.05f * 1.025f, bike.TotalPower, 2);
 

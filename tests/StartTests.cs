@@ -169,6 +169,15 @@ public class StartTests
 			Assert.Equal(new Color(0.25f, 0.5f, 0.75f), ui.vehicles[0].GetComponent<ApplyVehicleStyle>().mainMaterial.color);
 			Assert.Equal("biker_red", ui.lobbyBiker.transform.Find("biker-v3").GetComponent<SkinnedMeshRenderer>().materials[0].name);
 			Assert.NotEqual(new Color(0.25f, 0.5f, 0.75f), Vehicle.Vehicles[1].color);
+			GameState.AddGold(150);
+			game.Run("tap UIController.NextVehicle", "tap UIController.BuyVehicle");
+		}
+		// Browsing back to the painted bike, no longer the current one, keeps its paint.
+		using (TestGame game = new TestGame(dataPath))
+		{
+			game.Run("tap UIController.PreviousVehicle");
+			Assert.Equal(new Color(0.25f, 0.5f, 0.75f), Vehicle.Vehicles[0].color);
+			Assert.Equal(new Color(0.25f, 0.5f, 0.75f), UIController.Instance.vehicles[0].GetComponent<ApplyVehicleStyle>().mainMaterial.color);
 		}
 	}
 
