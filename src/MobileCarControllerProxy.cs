@@ -230,6 +230,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         RaceTiming.Instance.Reset -= new RaceTiming.ResetHandler(this.HandleReset);
         RaceTiming.Instance.Staged -= new RaceTiming.StagedHandler(this.HandleStaged);
         RaceTiming.Instance.DQ -= new RaceTiming.DQHandler(this.HandleDQ);
+        RaceTiming.Instance.GreenLightExpected -= new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
         this.destroyed = true;
     }
 
@@ -265,11 +266,17 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             MultiplayerManager.Instance.hadNetworkedCar = false;
         }
 
-        // Every call adds handlers again without removing earlier ones. Reset calls Initialize, so
-        // each reset stacks another subscription onto the events.
+        // Reset calls Initialize again, so each handler is removed before it is added: one
+        // subscription each, however many resets.
+        RaceTiming.Instance.Reset -= new RaceTiming.ResetHandler(this.HandleReset);
         RaceTiming.Instance.Reset += new RaceTiming.ResetHandler(this.HandleReset);
-        this.originalFrontGrip = this.carAxles.frontAxle.forwardGripFactor;
-        this.originalRearGrip = this.carAxles.rearAxle.forwardGripFactor;
+        // The grips are recorded once, before a burnout or launch changes them.
+        if (!this.started)
+        {
+            this.originalFrontGrip = this.carAxles.frontAxle.forwardGripFactor;
+            this.originalRearGrip = this.carAxles.rearAxle.forwardGripFactor;
+            this.started = true;
+        }
         // Zeroing the body and wheel speeds and setting gear 2 puts the bike at a standstill
         // before the burnout and staging sequence begins.
         this.carDrivetrain.gameObject.rigidbody.velocity = Vector3.zero;
@@ -300,6 +307,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         this.rollForward = false;
         this.loadTime = 0f;
         this.burnoutStartTime = 0f;
+        this.launchHelperAmount = -1f;
         this.carController.brakeOverride = false;
         this.carController.throttleOverride = 0f;
         this.carController.clutchDisengaged = true;
@@ -310,9 +318,12 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         // random burnout length.
         this.fullStageDelay = UnityEngine.Random.Range(this.fullStageDelayMin, this.fullStageDelayMax);
         this.burnoutTime = UnityEngine.Random.Range(this.minBurnoutTime, this.maxBurnoutTime);
+        RaceTiming.Instance.GreenLightExpected -= new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
         RaceTiming.Instance.GreenLightExpected += new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
         UIController.Instance.brakeButton.SetActive(false);
+        RaceTiming.Instance.Staged -= new RaceTiming.StagedHandler(this.HandleStaged);
         RaceTiming.Instance.Staged += new RaceTiming.StagedHandler(this.HandleStaged);
+        RaceTiming.Instance.DQ -= new RaceTiming.DQHandler(this.HandleDQ);
         RaceTiming.Instance.DQ += new RaceTiming.DQHandler(this.HandleDQ);
         this.maxRPM = this.carDrivetrain.maxRPM;
         // Drag is set to 0 and then recorded as the original value, so originalDrag is always 0
@@ -465,8 +476,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
                 {
                     // The human player's push is also scaled by the grip earned from tire
                     // temperature; the AI always gets the full amount. This is computed once per
-                    // launch because launchHelperAmount starts negative, and Initialize never
-                    // resets it.
+                    // launch because launchHelperAmount starts negative, and Initialize resets it.
                     this.launchHelperAmount *= this.launchHelperMax * this.gripPercentage;
                 }
                 else
@@ -810,9 +820,8 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
 
         float num = this.originalRearGrip - this.tireGripLow;
         // Grip peaks when the tire temperature gauge reads 50 and falls off linearly on both
-        // sides, e.g. 50 gives 1, 25 or 75 gives 0.5, and 0 or 100 gives 0. Values past 100 come
-        // back up through the outer Abs, e.g. 150 gives 0.
-        this.gripPercentage = Mathf.Abs(1f - Mathf.Abs(UIController.Instance.tireTemp.value / 50f - 1f));
+        // sides, e.g. 50 gives 1, 25 or 75 gives 0.5, and 0, 100 or more gives 0.
+        this.gripPercentage = Mathf.Clamp01(1f - Mathf.Abs(UIController.Instance.tireTemp.value / 50f - 1f));
         // Rear grip scales from tireGripLow at gripPercentage 0 up to originalRearGrip at 1, e.g.
         // with a rear grip of 3.5, a percentage of 0.5 gives 1.5 + 2 * 0.5 = 2.5.
         float num2 = this.tireGripLow + num * this.gripPercentage;
@@ -853,7 +862,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             this.bikerGroup.animation.Play("rig|Burnout");
         }
 
-        if (!this.photonView.isMine && this.staged && this.playStagedAnimation || (this.preStaged && !this.staged && Input.GetMouseButtonUp(0)))
+        if (!this.photonView.isMine && this.staged && this.playStagedAnimation || (!this.isAI && this.photonView.isMine && this.preStaged && !this.staged && Input.GetMouseButtonUp(0)))
         {
             this.bikerGroup.animation.Play("rig|Stage");
             this.playStagedAnimation = false;
@@ -958,7 +967,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             this.smokeLeft.Stop();
             this.smokeRight.Stop();
         }
-        else if (!this.smokeLeft.isPlaying)
+        else if (state != 0 && !this.smokeLeft.isPlaying)
         {
             this.burnoutStarted = true;
             this.smokeLeft.Play();
