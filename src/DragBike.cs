@@ -108,6 +108,7 @@ public class DragBike : MonoBehaviour
                 launchTime = Time.time;
             }
             elapsedTime = Time.time - launchTime;
+            EngineRPM = rearWheel.rpm * GearRatio[CurrentGear];
             // Shifting before throttle makes the torque use the new gear's ratio.
             ShiftGears(); // Shift the gear
 
@@ -171,9 +172,8 @@ public class DragBike : MonoBehaviour
 
     void Burnout()
     {
-        // The step grows with Time.time, so the spin per frame increases the longer the game has
-        // run.
-        rearWheelModel.Rotate(new Vector3(50f * Time.time, 0, 0));
+        // 50 degrees a second, whatever the frame rate.
+        rearWheelModel.Rotate(new Vector3(50f * Time.deltaTime, 0, 0));
     }
 
     void Stage()
@@ -230,6 +230,7 @@ public class DragBike : MonoBehaviour
         if (transform.position.z > finishDistance)
         {
             trackPos = "Finished";
+            race = false;
         }
     }
     // Gear shifting function

@@ -135,9 +135,8 @@ public class ItemList : MonoBehaviour {
 				Destroy (item);
 			}
 
-			// Makes recycleCount slots, but fills only as many as there are data items. With fewer
-			// data items than recycleCount, the placement loop below meets null slots.
-			items = new GameObject[recycleCount];
+			// Makes recycleCount slots, or fewer when there are fewer data items, and fills them all.
+			items = new GameObject[Mathf.Min(recycleCount, dataItems.Length)];
 			
 			listData = dataItems;
 			
@@ -255,7 +254,7 @@ public class ItemList : MonoBehaviour {
 		int count = 0;
 		while(shownItem != itemIndex && count < 1000)
 		{
-			SlideLeft();
+			if(shownItem < itemIndex) SlideLeft(); else SlideRight();
 			count++;
 		}
 	}
@@ -331,9 +330,15 @@ public class ItemList : MonoBehaviour {
 				}
 				
 				// Neighbour templates are placed at positive multiples of spacing while the panel
-				// offset is negative. These use yOffset even when vertical.
+				// offset is negative, along y with xOffset when vertical.
 				Vector3 leftLocation = new Vector3((shownItem - 1) * spacing, yOffset, 0);
 				Vector3 rightLocation = new Vector3((shownItem + 1) * spacing, yOffset, 0);
+				
+				if(vertical)
+				{
+					leftLocation = new Vector3(xOffset, (shownItem - 1) * spacing, 0);
+					rightLocation = new Vector3(xOffset, (shownItem + 1) * spacing, 0);
+				}
 				
 				if(items[leftTemplate] == null)
 				{

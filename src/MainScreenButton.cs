@@ -35,7 +35,7 @@ public class MainScreenButton : MonoBehaviour {
 			button.transform.FindChild("Background").GetComponent<UISprite>().spriteName = inactiveSprite;
 		}
 		
-		Debug.Log ("Target: " + targetWindow.name + "  " + activateButton);
+		Debug.Log ("Target: " + (targetWindow != null ? targetWindow.name : "none") + "  " + activateButton);
 		
 		//See if we should activate the active button
 		if(activateButton)

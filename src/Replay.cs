@@ -147,9 +147,9 @@ public class Replay : MonoBehaviour {
 		
 		replayTimeStampOffset = (float)timeStamps[currentFrame];
 
-		// Replay time counts from this call and is compared with recorded stamps, which start at
-		// 0.
-		startedReplaying = Time.time;
+		// Replay time goes on from the current frame's stamp and is compared with recorded stamps,
+		// which start at 0.
+		startedReplaying = Time.time - replayTimeStampOffset;
 		replaying = true;
 
 	}
@@ -213,7 +213,8 @@ public class Replay : MonoBehaviour {
 
 		float prevTimeStamp = (float)timeStamps[currentFrame];
 
-		float time = Time.time - startedReplaying;
+		// Stepped frame by frame while stopped, the time is the current frame's own stamp.
+		float time = replaying ? Time.time - startedReplaying : (float)timeStamps[currentFrame];
 		
 		// Steps forward until time lies in [stamp i, stamp i+1) or is before the first stamp. It
 		// never moves backward and never past index Count - 2.
@@ -356,14 +357,14 @@ public class Replay : MonoBehaviour {
 				}
 
 			}
+			
+			Debug.Log ("Saved replay file.");
 
 		}catch {
 
 
 
 		}
-		
-		Debug.Log ("Saved replay file.");
 
 	}
 

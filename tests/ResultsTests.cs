@@ -365,6 +365,13 @@ public class ResultsTests
 			Assert.Equal(dragBike.transform.position.z, shadow.position.z, 3);
 			Assert.True(TestGame.Find<Bike>().transform.position.z > 4f);
 
+			// Past the finish the clock stops.
+			game.Run("wait 20");
+			Assert.Contains("gui: Finished", game.Show());
+			float elapsed = dragBike.elapsedTime;
+			game.Run("wait 1");
+			Assert.Equal(elapsed, dragBike.elapsedTime);
+
 			game.Run("tap LoadScene.OnClick", "wait 0.02");
 			Assert.Equal("TrackWork", Engine.LoadedLevel);
 			Assert.StartsWith("screens: Main\n", game.Show());
