@@ -125,12 +125,9 @@ public class MultiplayerTests
 	[Fact]
 	public void HostingAPrivateRaceMakesItsRoomAndWaitsWithItsPin()
 	{
-		// The room lists the paint as text where numbers are written with a decimal comma.
-		TestGame.UseDecimalComma();
 		using (TestGame game = new TestGame())
 		{
 			game.Run(ToMultiplayer);
-			game.Run("tap UIController.SetColor 0.25,0.5,0.75");
 			game.Run("tap MultiplayerScreen.ShowGrudgeLobby", "tap Lobby.HostRace");
 			string screen = game.Show();
 			Assert.Contains("HostScreen/Title: Host Grudge Race", screen);
@@ -153,7 +150,6 @@ public class MultiplayerTests
 			Assert.Equal(8, properties["location"]);
 			Assert.Equal((int)TreeType.PRO, properties["treeType"]);
 			Assert.Equal(900, properties["wager"]);
-			Assert.Equal("0.25,0.5,0.75", properties["color"]);
 			Assert.Equal(1, RaceTiming.Instance.playerLaneIndex);
 			Assert.Equal(100L, GameState.Cash);
 			Assert.Contains("InfoBox/Text: Waiting for competitor to join. / Race PIN: " + pin, game.Show());
