@@ -343,6 +343,17 @@ public class MultiplayerTests
 			game.Run("tap UIController.ExitGame");
 			Assert.Equal(500L, GameState.Cash);
 			Assert.False(PhotonNetwork.inRoom);
+
+			// Their bike goes with them when they leave, and so do the warning and the loss.
+			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
+			game.Run("tap UIController.ShowScreen Race", "tap RaceScreen.ShowScreen Multiplayer", "wait 1.1");
+			game.Run("tap MultiplayerScreen.ShowHeadsupLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
+			PhotonOtherPlayer.SpawnBike("Bandit", Vector3.zero);
+			PhotonOtherPlayer.Leave();
+			game.Run("wait 0.1", "tap UIController.PauseGame");
+			Assert.DoesNotContain("QuitWarning", game.Show());
+			game.Run("tap UIController.ExitGame");
+			Assert.Equal(500L, GameState.Cash);
 		}
 	}
 

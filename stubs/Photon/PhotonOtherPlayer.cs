@@ -51,8 +51,9 @@ public static class PhotonOtherPlayer
 		return true;
 	}
 
-	// Leaves the room they are in (a room with nobody left is gone). When it is ours,
-	// OnPhotonPlayerDisconnected comes on the next frame. Their bike stays until it is destroyed.
+	// Leaves the room they are in (a room with nobody left is gone). When it is ours, the GameObjects of
+	// the PhotonViews they own are destroyed at once, as Photon cleans up a leaving player's objects,
+	// and OnPhotonPlayerDisconnected comes on the next frame.
 	public static void Leave()
 	{
 		PhotonServerRoom left = PhotonServer.otherRoom;
@@ -65,6 +66,13 @@ public static class PhotonOtherPlayer
 		PhotonServer.RemoveIfEmpty(left);
 		if (left == PhotonServer.ourRoom)
 		{
+			foreach (Object found in Object.FindObjectsOfType(typeof(PhotonView)))
+			{
+				if (!((PhotonView)found).isMine)
+				{
+					Object.Destroy(((PhotonView)found).gameObject);
+				}
+			}
 			PhotonServer.Send("OnPhotonPlayerDisconnected", PhotonServer.other);
 		}
 	}
