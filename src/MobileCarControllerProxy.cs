@@ -230,7 +230,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         RaceTiming.Instance.Reset -= new RaceTiming.ResetHandler(this.HandleReset);
         RaceTiming.Instance.Staged -= new RaceTiming.StagedHandler(this.HandleStaged);
         RaceTiming.Instance.DQ -= new RaceTiming.DQHandler(this.HandleDQ);
-        RaceTiming.Instance.GreenLightExpected -= new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
+        RaceTiming.Instance.GreenLightExpected -= new RaceTiming.GreenLightExpectedHandler(this.HandleGreenLightExpected);
         this.destroyed = true;
     }
 
@@ -306,7 +306,6 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         this.launchControlActivated = false;
         this.rollForward = false;
         this.loadTime = 0f;
-        this.burnoutStartTime = 0f;
         this.launchHelperAmount = -1f;
         this.carController.brakeOverride = false;
         this.carController.throttleOverride = 0f;
@@ -318,8 +317,8 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         // random burnout length.
         this.fullStageDelay = UnityEngine.Random.Range(this.fullStageDelayMin, this.fullStageDelayMax);
         this.burnoutTime = UnityEngine.Random.Range(this.minBurnoutTime, this.maxBurnoutTime);
-        RaceTiming.Instance.GreenLightExpected -= new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
-        RaceTiming.Instance.GreenLightExpected += new RaceTiming.GreenLightExpectedHandler(this.GreenLightExpected);
+        RaceTiming.Instance.GreenLightExpected -= new RaceTiming.GreenLightExpectedHandler(this.HandleGreenLightExpected);
+        RaceTiming.Instance.GreenLightExpected += new RaceTiming.GreenLightExpectedHandler(this.HandleGreenLightExpected);
         UIController.Instance.brakeButton.SetActive(false);
         RaceTiming.Instance.Staged -= new RaceTiming.StagedHandler(this.HandleStaged);
         RaceTiming.Instance.Staged += new RaceTiming.StagedHandler(this.HandleStaged);
@@ -392,7 +391,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         }
     }
 
-    private void GreenLightExpected(int laneIndex, float expectedTime)
+    private void HandleGreenLightExpected(int laneIndex, float expectedTime)
     {
         if (this == null || this.destroyed || (!this.photonView.isMine && GameState.currentRace.type == RaceType.MULTIPLAYER))
         {
@@ -415,43 +414,43 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         if (this.rollForward)
         {
             this.carController.brakeOverride = false;
-            float num = RaceTiming.Instance.preStagedBeam.position.z;
+            float targetBeamZ = RaceTiming.Instance.preStagedBeam.position.z;
             if (this.preStaged)
             {
-                num = RaceTiming.Instance.stagedBeam.position.z;
+                targetBeamZ = RaceTiming.Instance.stagedBeam.position.z;
             }
 
-            float num2 = 1f;
+            float minPushForce = 1f;
             if (this.preStaged)
             {
-                num2 = 500f;
+                minPushForce = 500f;
             }
 
             // The distance along z between the contact point and the target beam. The target is
             // the pre-stage beam first, then the staged beam once pre-staged.
-            float num3 = Mathf.Abs(Mathf.Abs(this.contactPoint.position.z) - Mathf.Abs(num));
+            float distanceToBeam = Mathf.Abs(Mathf.Abs(this.contactPoint.position.z) - Mathf.Abs(targetBeamZ));
             // The push grows with distance, 180 force units per unit of distance. It is floored at
             // 500 when creeping into stage, so the bike cannot stall just short of the beam.
-            float num4 = Mathf.Clamp(num3 * 180f, num2, 500000f);
+            float pushForce = Mathf.Clamp(distanceToBeam * 180f, minPushForce, 500000f);
             // The braking force is stronger the closer the bike gets, e.g. 4 units out gives (17 -
             // 4) * 200 = 2600. Beyond 17 units this value turns negative.
-            float num5 = (17f - num3) * 200f;
+            float brakeForce = (17f - distanceToBeam) * 200f;
             // The push applies only under 3 speed units, so rolling forward stays a slow creep.
             if (this.carController.gameObject.rigidbody.velocity.magnitude < 3f)
             {
-                this.carDrivetrain.gameObject.rigidbody.AddForce(Vector3.forward * num4);
+                this.carDrivetrain.gameObject.rigidbody.AddForce(Vector3.forward * pushForce);
             }
 
             // Within 1 unit of the pre-stage beam, the pre-stage entry animation is requested
             // before staging is actually confirmed.
-            if (!this.preStaged && num3 < 1f)
+            if (!this.preStaged && distanceToBeam < 1f)
             {
                 this.shouldPlayPreStage = true;
             }
 
-            if (!this.preStaged && num3 < 5f && this.carController.gameObject.rigidbody.velocity.magnitude > 0.7f)
+            if (!this.preStaged && distanceToBeam < 5f && this.carController.gameObject.rigidbody.velocity.magnitude > 0.7f)
             {
-                this.carDrivetrain.gameObject.rigidbody.AddForce(-Vector3.forward * num5);
+                this.carDrivetrain.gameObject.rigidbody.AddForce(-Vector3.forward * brakeForce);
             }
 
             // This hard brake caps the roll-forward speed in case the forces above overshoot.
@@ -465,7 +464,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
         {
             // The helper force fades linearly from full strength at launch to zero after
             // launchHelperDuration seconds.
-            float num6 = 1f - (Time.time - this.launchedTime) / this.launchHelperDuration;
+            float helperFade = 1f - (Time.time - this.launchedTime) / this.launchHelperDuration;
             if (this.launchHelperAmount < 0f)
             {
                 // Normalizes engine power between launchHelperPowerMin and launchHelperPowerMax,
@@ -485,9 +484,9 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
                 }
             }
 
-            if (num6 > 0f && this.launchHelperAmount > 0f)
+            if (helperFade > 0f && this.launchHelperAmount > 0f)
             {
-                this.carDrivetrain.gameObject.rigidbody.AddForce(Vector3.forward * (num6 * this.launchHelperAmount));
+                this.carDrivetrain.gameObject.rigidbody.AddForce(Vector3.forward * (helperFade * this.launchHelperAmount));
             }
         }
     }
@@ -607,10 +606,9 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             this.CheckSpin();
             if (this.staged && !this.launched && Input.GetMouseButton(0))
             {
-                RaycastHit raycastHit;
-                raycastHit = default(RaycastHit);
+                RaycastHit hit;
                 Ray ray = UIController.Instance.uiCamera.ScreenPointToRay(Input.mousePosition);
-                if (Physics.Raycast(ray, out raycastHit, 100f) && raycastHit.collider.gameObject.name == "LaunchControl" && !this.launchControlActivated)
+                if (Physics.Raycast(ray, out hit, 100f) && hit.collider.gameObject.name == "LaunchControl" && !this.launchControlActivated)
                 {
                     this.carController.gameObject.rigidbody.drag = this.originalDrag;
                     this.carDrivetrain.maxRPM = this.launchRPM;
@@ -688,12 +686,11 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
 
             if (Input.GetMouseButtonDown(0))
             {
-                RaycastHit raycastHit2;
-                raycastHit2 = default(RaycastHit);
-                Ray ray2 = UIController.Instance.uiCamera.ScreenPointToRay(Input.mousePosition);
-                if (Physics.Raycast(ray2, out raycastHit2, 100f))
+                RaycastHit hit;
+                Ray ray = UIController.Instance.uiCamera.ScreenPointToRay(Input.mousePosition);
+                if (Physics.Raycast(ray, out hit, 100f))
                 {
-                    if (raycastHit2.collider.gameObject.name == "Shift")
+                    if (hit.collider.gameObject.name == "Shift")
                     {
                         // One button serves three jobs in turn: shifting once launched, rolling
                         // into stage once pre-staged, and starting the burnout before that.
@@ -714,7 +711,7 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
                         }
                     }
 
-                    if (raycastHit2.collider.gameObject.name == "Brake" && !this.blewUp)
+                    if (hit.collider.gameObject.name == "Brake" && !this.blewUp)
                     {
                         this.braking = true;
                         if (this.launched)
@@ -730,10 +727,9 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
 
             if (Input.GetMouseButtonUp(0))
             {
-                RaycastHit raycastHit3;
-                raycastHit3 = default(RaycastHit);
-                Ray ray3 = UIController.Instance.uiCamera.ScreenPointToRay(Input.mousePosition);
-                if (Physics.Raycast(ray3, out raycastHit3, 100f) && raycastHit3.collider.gameObject.name == "Brake" && !this.blewUp)
+                RaycastHit hit;
+                Ray ray = UIController.Instance.uiCamera.ScreenPointToRay(Input.mousePosition);
+                if (Physics.Raycast(ray, out hit, 100f) && hit.collider.gameObject.name == "Brake" && !this.blewUp)
                 {
                     this.braking = false;
                     if (this.launched)
@@ -768,11 +764,11 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             // Over gripGainTime after launch, the grip ramps linearly from 0 to 80% of the
             // original rear grip. The ramp only runs while grip is under that 80% line, so it
             // never lowers grip that is already higher.
-            float num = (Time.time - this.launchedTime) / this.gripGainTime;
-            float num2 = this.originalRearGrip * 0.8f * num;
-            this.carAxles.rearAxle.forwardGripFactor = num2;
-            this.carAxles.rearAxle.wheels[0].forwardGripFactor = num2;
-            this.carAxles.rearAxle.wheels[1].forwardGripFactor = num2;
+            float rampProgress = (Time.time - this.launchedTime) / this.gripGainTime;
+            float rampedGrip = this.originalRearGrip * 0.8f * rampProgress;
+            this.carAxles.rearAxle.forwardGripFactor = rampedGrip;
+            this.carAxles.rearAxle.wheels[0].forwardGripFactor = rampedGrip;
+            this.carAxles.rearAxle.wheels[1].forwardGripFactor = rampedGrip;
         }
 
         if (this.carController != null)
@@ -793,14 +789,14 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
     {
         // Wheel slip is divided by the gear, clamped from 1 to 6, so the same slip counts as less
         // spin in higher gears. The warning shows above 3.
-        float num = this.carDrivetrain.poweredWheels[0].slipVelo / Mathf.Clamp((float)this.carDrivetrain.gear, 1f, 6f);
+        float slipPerGear = this.carDrivetrain.poweredWheels[0].slipVelo / Mathf.Clamp((float)this.carDrivetrain.gear, 1f, 6f);
         if (!RaceTiming.Instance.raceOver)
         {
-            if (num > 3f)
+            if (slipPerGear > 3f)
             {
                 UIController.Instance.ShowTractionControl(true);
             }
-            else if (num <= 3f)
+            else if (slipPerGear <= 3f)
             {
                 UIController.Instance.ShowTractionControl(false);
             }
@@ -818,16 +814,16 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             return;
         }
 
-        float num = this.originalRearGrip - this.tireGripLow;
+        float gripRange = this.originalRearGrip - this.tireGripLow;
         // Grip peaks when the tire temperature gauge reads 50 and falls off linearly on both
         // sides, e.g. 50 gives 1, 25 or 75 gives 0.5, and 0, 100 or more gives 0.
         this.gripPercentage = Mathf.Clamp01(1f - Mathf.Abs(UIController.Instance.tireTemp.value / 50f - 1f));
         // Rear grip scales from tireGripLow at gripPercentage 0 up to originalRearGrip at 1, e.g.
         // with a rear grip of 3.5, a percentage of 0.5 gives 1.5 + 2 * 0.5 = 2.5.
-        float num2 = this.tireGripLow + num * this.gripPercentage;
-        this.carAxles.rearAxle.forwardGripFactor = num2;
-        this.carAxles.rearAxle.wheels[0].forwardGripFactor = num2;
-        this.carAxles.rearAxle.wheels[1].forwardGripFactor = num2;
+        float rearGrip = this.tireGripLow + gripRange * this.gripPercentage;
+        this.carAxles.rearAxle.forwardGripFactor = rearGrip;
+        this.carAxles.rearAxle.wheels[0].forwardGripFactor = rearGrip;
+        this.carAxles.rearAxle.wheels[1].forwardGripFactor = rearGrip;
     }
 
     private void HandleRiderAnimations()
@@ -981,18 +977,18 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
     /// </summary>
     public void SetRunState(int state)
     {
-        if (state == 2)
+        if (state == (int)RunStage.STAGED)
         {
             this.staged = true;
         }
 
-        if (state == 1)
+        if (state == (int)RunStage.PRESTAGED)
         {
             this.shouldPlayPreStage = true;
             this.preStaged = true;
         }
 
-        if (state == 4)
+        if (state == (int)RunStage.STARTED)
         {
             this.launched = true;
         }
@@ -1019,15 +1015,14 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
             return;
         }
 
-        Vector3 vector = Vector3.zero;
+        Vector3 receivedPosition = Vector3.zero;
         Quaternion rotation = Quaternion.identity;
-        stream.Serialize(ref vector);
+        stream.Serialize(ref receivedPosition);
         stream.Serialize(ref rotation);
         // The jump from the last received position drives both the catch-up lead and the wheel
         // spin speed for the remote car.
-        Vector3 vector2 = vector - this.latestCorrectPos;
-        this.offsetValue = vector2.magnitude;
-        this.latestCorrectPos = new Vector3(vector.x, vector.y, vector.z);
+        this.offsetValue = (receivedPosition - this.latestCorrectPos).magnitude;
+        this.latestCorrectPos = receivedPosition;
         // Interpolation restarts from the current on-screen position toward the new sample.
         this.onUpdatePos = this.transform.localPosition;
         this.fraction = 0f;
@@ -1041,21 +1036,21 @@ public class MobileCarControllerProxy : Photon.MonoBehaviour
     private void SyncedMovement()
     {
         this.fraction += Time.deltaTime;
-        Vector3 a = this.latestCorrectPos;
+        Vector3 targetPosition = this.latestCorrectPos;
         if (this.offsetValue > 2f)
         {
             // Samples that jump by more than 2 units are pushed further ahead by four times the
             // jump, so the remote car catches up.
-            a = new Vector3(this.latestCorrectPos.x, this.latestCorrectPos.y, this.latestCorrectPos.z + this.offsetValue * 4f);
+            targetPosition = new Vector3(this.latestCorrectPos.x, this.latestCorrectPos.y, this.latestCorrectPos.z + this.offsetValue * 4f);
         }
 
         // After launch, the remote car only moves forward, so late samples cannot pull it
         // backward.
-        if (!this.launched || a.z > this.onUpdatePos.z)
+        if (!this.launched || targetPosition.z > this.onUpdatePos.z)
         {
             // Because fraction is multiplied by 2, each new sample is reached in about 0.5
             // seconds.
-            this.transform.localPosition = Vector3.Lerp(this.onUpdatePos, a, this.fraction * 2f);
+            this.transform.localPosition = Vector3.Lerp(this.onUpdatePos, targetPosition, this.fraction * 2f);
         }
 
         this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);

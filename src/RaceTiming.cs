@@ -53,7 +53,7 @@ public class RaceTiming : MonoBehaviour
 
     // Race variables
   private float[] previousDistance = new float[2];
-  private float[] previousInterval = new float[2];
+  private float[] previousRunningTime = new float[2];
   private float[] previousTime = new float[2];
   public bool[] runComplete = new bool[2];
   private float[] oneAmberTime = new float[2];
@@ -157,7 +157,7 @@ public class RaceTiming : MonoBehaviour
     greenOn = new bool[2];
 
     previousDistance = new float[2];
-    previousInterval = new float[2];
+    previousRunningTime = new float[2];
     previousTime = new float[2];
     runComplete = new bool[2];
     stagedTime = 0;
@@ -304,18 +304,18 @@ public class RaceTiming : MonoBehaviour
           stagedTime = Time.time;
 
           // Bracket handicap: the lane with the lower dial-in waits extra by the dial-in
-          // difference. Example: dial-ins 10.5 and 11.0 give lane 1 baseDelay + 0.5, so lane 0,
+          // difference. Example: dial-ins 10.5 and 11.0 give lane 0 baseDelay + 0.5, so lane 1,
           // the slower dial, gets its green first.
           if (isBracket)
           {
-            float auto_start_delta = dialIn[0] - dialIn[1];
-            int slowerPlayerIndex = 0;
+            float dialInDifference = dialIn[0] - dialIn[1];
+            int quickerLaneIndex = 0;
             if (dialIn[0] > dialIn[1])
             {
-              slowerPlayerIndex = 1;
+              quickerLaneIndex = 1;
             }
 
-            afterStageDelay[slowerPlayerIndex] = baseDelay + Mathf.Abs(auto_start_delta);
+            afterStageDelay[quickerLaneIndex] = baseDelay + Mathf.Abs(dialInDifference);
           }
 
           if (vehicleContact[0] != null)
@@ -734,19 +734,18 @@ public class RaceTiming : MonoBehaviour
       {
         autoStartActivated = false;
         UIController.Instance.startWarning.SetActive(false);
-        autoStartActivated = false;
       } else
       {
         // With autoStartTimer 16 the warning shows at under 10 s remaining, and any lane still
         // unstaged is DQ'd at 0.
-        float autoTime = autoStartTimer - (Time.time - autoStartBegin);
+        float timeRemaining = autoStartTimer - (Time.time - autoStartBegin);
 
-        if (autoTime < 10f && !UIController.Instance.startWarning.activeSelf)
+        if (timeRemaining < 10f && !UIController.Instance.startWarning.activeSelf)
         {
           UIController.Instance.startWarning.SetActive(true);
         }
 
-        if (autoTime < 0f)
+        if (timeRemaining < 0f)
         {
           if (!autoStartReady[0])
           {
@@ -791,7 +790,7 @@ public class RaceTiming : MonoBehaviour
         }
         else
         {
-          UIController.Instance.startCountdown.text = Utility.Round(autoTime, 0).ToString();
+          UIController.Instance.startCountdown.text = Utility.Round(timeRemaining, 0).ToString();
         }
       }
     }
@@ -818,23 +817,23 @@ public class RaceTiming : MonoBehaviour
       return;
     }
 
-    bool tempRaceStaged = true;
+    bool allStaged = true;
 
     // The race counts as staged when every lane has reached STAGED. An empty lane is skipped
     // offline but never in multiplayer.
-    for(int n = 0; n < runStage.Length && tempRaceStaged; n++)
+    for(int n = 0; n < runStage.Length && allStaged; n++)
     {
       if (runStage[n] < RunStage.STAGED)
       {
         if (vehicleContact[n] != null || GameState.currentRace.type == RaceType.MULTIPLAYER)
         {
-          tempRaceStaged = false;  
+          allStaged = false;  
         }
       } 
 
     }
 
-    if (tempRaceStaged)
+    if (allStaged)
     {
       raceStage = RaceStage.STAGED;
     }
@@ -945,8 +944,8 @@ public class RaceTiming : MonoBehaviour
 
     // Each frame saves distance, wall time and run time at the end, so the next crossing can
     // interpolate from these values.
-    float timeInterval = Time.time;
-    float runningTime = timeInterval - timeslips[laneIndex].startTime;
+    float currentTime = Time.time;
+    float runningTime = currentTime - timeslips[laneIndex].startTime;
 
     // Get distance traveled.
     Vector3 diff = vehicleContact[laneIndex].position - startingLine.position;
@@ -957,7 +956,7 @@ public class RaceTiming : MonoBehaviour
     // the test.
     if (previousDistance[laneIndex] < sixtyFootDistance && distance > sixtyFootDistance)
     {
-      timeslips[laneIndex].sixtyFootTime = CorrectTime(distance, timeInterval, sixtyFootDistance, laneIndex);
+      timeslips[laneIndex].sixtyFootTime = CorrectTime(distance, currentTime, sixtyFootDistance, laneIndex);
 
       if (IntervalTime != null)
       {
@@ -966,11 +965,11 @@ public class RaceTiming : MonoBehaviour
     }
     else if (previousDistance[laneIndex] < sixSixtyMPHTrapDistance && distance > sixSixtyMPHTrapDistance)
     {
-      timeslips[laneIndex].trap660Time = CorrectTime(distance, timeInterval, sixSixtyMPHTrapDistance, laneIndex);
+      timeslips[laneIndex].trap660Time = CorrectTime(distance, currentTime, sixSixtyMPHTrapDistance, laneIndex);
     }
     else if (previousDistance[laneIndex] < sixSixtyFootDistance && distance > sixSixtyFootDistance)
     {
-      timeslips[laneIndex].sixSixtyFootTime = CorrectTime(distance, timeInterval, sixSixtyFootDistance, laneIndex);
+      timeslips[laneIndex].sixSixtyFootTime = CorrectTime(distance, currentTime, sixSixtyFootDistance, laneIndex);
       // trap660Time is set in an earlier frame than sixSixtyFootTime, because the else-if chain
       // handles only one mark per frame.
       float diffTrap = timeslips[laneIndex].sixSixtyFootTime - timeslips[laneIndex].trap660Time;
@@ -986,7 +985,7 @@ public class RaceTiming : MonoBehaviour
     }
     else if (previousDistance[laneIndex] < thousandFootDistance && distance > thousandFootDistance)
     {
-      timeslips[laneIndex].thousandFootTime = CorrectTime(distance, timeInterval, thousandFootDistance, laneIndex);
+      timeslips[laneIndex].thousandFootTime = CorrectTime(distance, currentTime, thousandFootDistance, laneIndex);
 
       if (IntervalTime != null)
       {
@@ -995,13 +994,13 @@ public class RaceTiming : MonoBehaviour
     }
     else if (previousDistance[laneIndex] < finishMPHTrapDistance && distance > finishMPHTrapDistance)
     {
-      timeslips[laneIndex].trap1Time = CorrectTime(distance, timeInterval, finishMPHTrapDistance, laneIndex);
+      timeslips[laneIndex].trap1Time = CorrectTime(distance, currentTime, finishMPHTrapDistance, laneIndex);
     } 
     else if (previousDistance[laneIndex] < finishDistance && distance > finishDistance)
     {
       // realTimeFinish is wall-clock Time.time, while finishTime is interpolated run time.
-      timeslips[laneIndex].realTimeFinish = timeInterval;
-      timeslips[laneIndex].finishTime = CorrectTime(distance, timeInterval, finishDistance, laneIndex);
+      timeslips[laneIndex].realTimeFinish = currentTime;
+      timeslips[laneIndex].finishTime = CorrectTime(distance, currentTime, finishDistance, laneIndex);
       float diffTrap = timeslips[laneIndex].finishTime - timeslips[laneIndex].trap1Time;
       timeslips[laneIndex].trap1320MPH = Utility.Round((float)((60d / (diffTrap * 88d)) * 60d));
 
@@ -1023,26 +1022,26 @@ public class RaceTiming : MonoBehaviour
     }
 
     previousDistance[laneIndex] = distance;
-    previousTime[laneIndex] = timeInterval;
-    previousInterval[laneIndex] = runningTime;
+    previousTime[laneIndex] = currentTime;
+    previousRunningTime[laneIndex] = runningTime;
   }
 
   /// <summary>
   /// Linear interpolation between the last two frames gives the moment the lane crossed
   /// targetDistance, measured from the run start. Example: previous 17 m at 1.00 s run time, now 19
-  /// m one frame of 0.02 s later, target 18.288 m: x = 1.288 / 2 = 0.644, result 1.00 + 0.02 *
-  /// 0.644 = 1.01288 s.
+  /// m one frame of 0.02 s later, target 18.288 m: fraction = 1.288 / 2 = 0.644, result 1.00 +
+  /// 0.02 * 0.644 = 1.01288 s.
   /// </summary>
   private float CorrectTime(float currentDistance, float currentTime, float targetDistance, int laneIndex)
   {    
-    float d2 = currentDistance - previousDistance[laneIndex];  
-    float d = targetDistance - previousDistance[laneIndex];
-    float c = currentTime - previousTime[laneIndex];
-    float x = d / d2;
+    float frameDistance = currentDistance - previousDistance[laneIndex];  
+    float distanceToTarget = targetDistance - previousDistance[laneIndex];
+    float frameTime = currentTime - previousTime[laneIndex];
+    float fraction = distanceToTarget / frameDistance;
 
-    // previousInterval is run time (since startTime), while c is a wall-clock frame delta, so the
-    // result is run time and not Time.time.
-    return (previousInterval[laneIndex] + (c * x));
+    // previousRunningTime is run time (since startTime), while frameTime is a wall-clock frame
+    // delta, so the result is run time and not Time.time.
+    return (previousRunningTime[laneIndex] + (frameTime * fraction));
   }
 
   private void HandleTree(int laneIndex)
@@ -1065,7 +1064,7 @@ public class RaceTiming : MonoBehaviour
     }
     
     float diff = (Time.time - triggeredTime[laneIndex]);
-    TreeStatus previousTreeStatus = this.treeStatus[laneIndex];
+    TreeStatus statusBefore = treeStatus[laneIndex];
 
     if (treeStatus[laneIndex] != TreeStatus.GREEN)
     {
@@ -1093,7 +1092,7 @@ public class RaceTiming : MonoBehaviour
       
     // Lights change only when the status changes, so the Yellow and Green events fire once per
     // step.
-    if (previousTreeStatus != treeStatus[laneIndex])
+    if (statusBefore != treeStatus[laneIndex])
     {
       SetTreeLights(laneIndex, false);
     }
@@ -1107,7 +1106,7 @@ public class RaceTiming : MonoBehaviour
     }
     
     float diff = (Time.time - triggeredTime[laneIndex]);
-    TreeStatus previousTreeStatus = this.treeStatus[laneIndex];
+    TreeStatus statusBefore = treeStatus[laneIndex];
 
     if (treeStatus[laneIndex] != TreeStatus.GREEN)
     {
@@ -1125,7 +1124,7 @@ public class RaceTiming : MonoBehaviour
       }
     }
       
-    if (previousTreeStatus != treeStatus[laneIndex])
+    if (statusBefore != treeStatus[laneIndex])
     {
       SetTreeLights(laneIndex, true);
     }
@@ -1133,14 +1132,14 @@ public class RaceTiming : MonoBehaviour
 
   private void SetTreeLights(int laneIndex, bool isPro)
   {
-    // runStage values at 1 and 2 light the pre-stage and stage bulbs (0 and 1). The enum order
-    // must keep WAITING, PRESTAGED, STAGED below the later stages.
-    if ((int)runStage[laneIndex] >= 1)
+    // PRESTAGED and STAGED light the pre-stage and stage bulbs (0 and 1). The enum order must
+    // keep WAITING, PRESTAGED, STAGED below the later stages.
+    if (runStage[laneIndex] >= RunStage.PRESTAGED)
     {
       LightOn(laneIndex, 0);
     }
     
-    if ((int)runStage[laneIndex] >= 2)
+    if (runStage[laneIndex] >= RunStage.STAGED)
     {
       LightOn(laneIndex, 1);
     }
