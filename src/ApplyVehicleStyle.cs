@@ -105,8 +105,7 @@ public class ApplyVehicleStyle : MonoBehaviour {
             resourceMaterial = "MaterialBlack";
         }
         if (swingArm != null) {
-            Material mat = Resources.Load(resourceMaterial, typeof(Material)) as Material;
-            swingArm.material = mat;
+            swingArm.material = Resources.Load(resourceMaterial, typeof(Material)) as Material;
         } else {
             Debug.Log("ApplyVehicleStyle.SetCustomSwingarmStyle.swingArm is null");
         }
@@ -372,45 +371,43 @@ public class ApplyVehicleStyle : MonoBehaviour {
     // riders material differs based on vehicle
     public void ChangeRiderMaterial(Vehicle vehicle) {
 
-        SkinnedMeshRenderer bodyRenderer = rider;
+        SkinnedMeshRenderer riderRenderer = rider;
 
-        Material newMaterialForBody = Resources.Load(vehicle.riderMaterial, typeof(Material)) as Material;
+        Material newRiderMaterial = Resources.Load(vehicle.riderMaterial, typeof(Material)) as Material;
 
-        Debug.Log("ChangeRiderMaterial to " + newMaterialForBody.name);
-        Material[] tempMaterials = new Material[bodyRenderer.materials.Length];
-        bodyRenderer.materials.CopyTo(tempMaterials, 0);
-        tempMaterials[0] = newMaterialForBody;
+        Debug.Log("ChangeRiderMaterial to " + newRiderMaterial.name);
+        Material[] tempMaterials = new Material[riderRenderer.materials.Length];
+        riderRenderer.materials.CopyTo(tempMaterials, 0);
+        tempMaterials[0] = newRiderMaterial;
 
-        bodyRenderer.materials = tempMaterials;
+        riderRenderer.materials = tempMaterials;
 
     }
 
     public void ChangeRiderMaterial(string materialName) {
 
-        SkinnedMeshRenderer bodyRenderer = rider;
+        SkinnedMeshRenderer riderRenderer = rider;
         Debug.Log("Changing rider material to: " + materialName);
-        Material newMaterialForBody = Resources.Load(materialName, typeof(Material)) as Material;
+        Material newRiderMaterial = Resources.Load(materialName, typeof(Material)) as Material;
 
-        Debug.Log("ChangeRiderMaterial to " + newMaterialForBody.name);
-        Material[] tempMaterials = new Material[bodyRenderer.materials.Length];
-        bodyRenderer.materials.CopyTo(tempMaterials, 0);
-        tempMaterials[0] = newMaterialForBody;
+        Debug.Log("ChangeRiderMaterial to " + newRiderMaterial.name);
+        Material[] tempMaterials = new Material[riderRenderer.materials.Length];
+        riderRenderer.materials.CopyTo(tempMaterials, 0);
+        tempMaterials[0] = newRiderMaterial;
 
-        bodyRenderer.materials = tempMaterials;
+        riderRenderer.materials = tempMaterials;
 
     }
 
     public static void ChangeRiderMaterial(SkinnedMeshRenderer riderMesh, string materialName) {
 
-        SkinnedMeshRenderer bodyRenderer = riderMesh;
+        Material newRiderMaterial = Resources.Load(materialName, typeof(Material)) as Material;
 
-        Material newMaterialForBody = Resources.Load(materialName, typeof(Material)) as Material;
+        Debug.Log("static void ChangeRiderMaterial to " + newRiderMaterial.name);
+        Material[] tempMaterials = new Material[riderMesh.materials.Length];
+        riderMesh.materials.CopyTo(tempMaterials, 0);
+        tempMaterials[0] = newRiderMaterial;
 
-        Debug.Log("static void ChangeRiderMaterial to " + newMaterialForBody.name);
-        Material[] tempMaterials = new Material[bodyRenderer.materials.Length];
-        bodyRenderer.materials.CopyTo(tempMaterials, 0);
-        tempMaterials[0] = newMaterialForBody;
-
-        bodyRenderer.materials = tempMaterials;
+        riderMesh.materials = tempMaterials;
     }
 }

@@ -58,7 +58,7 @@ public class DisplayResults : MonoBehaviour
         // Ads every other race
         if (GameState.EnableAds)
         {
-            bool shownUnityAd = false;
+            bool adShown = false;
 
             // More video ads
             if (UIController.Instance.adProvider == AdProvider.Unity)
@@ -73,11 +73,11 @@ public class DisplayResults : MonoBehaviour
                     {
                         AdmobAd.Instance().ShowInterstitialAd();
                     }
-                    shownUnityAd = true;
+                    adShown = true;
                 }
             }
 
-            if (!shownUnityAd)
+            if (!adShown)
             {
                 if (GameState.sessionRaceCount % 2 == 0)
                 {
@@ -393,14 +393,14 @@ public class DisplayResults : MonoBehaviour
             margin.text = Utility.Round(timeslips[RaceTiming.Instance.playerLaneIndex].margin).ToString();
         }
 
-        int theirIdx = 1;
+        int opponentLaneIndex = 1;
         if (RaceTiming.Instance.playerLaneIndex == 0)
         {
-            theirIdx = 1;
+            opponentLaneIndex = 1;
         }
         else
         {
-            theirIdx = 0;
+            opponentLaneIndex = 0;
         }
 
         // hide names
@@ -412,16 +412,16 @@ public class DisplayResults : MonoBehaviour
 
         if (timeslips.Length > 1)
         {
-            PopulateSlip(timeslips[theirIdx], 1);
+            PopulateSlip(timeslips[opponentLaneIndex], 1);
         }
 
         if (!GameState.currentRace.isTutorial && GameState.currentRace.type != RaceType.TESTNTUNE && GameState.currentRace.type != RaceType.HIREDGUN)
         {
-            bool nonMultiplayer = false;
+            bool isFreeMultiplayer = false;
             if (GameState.currentRace.type == RaceType.MULTIPLAYER && GameState.currentRace.payout == 0)
-                nonMultiplayer = true;
+                isFreeMultiplayer = true;
 
-            if (!nonMultiplayer)
+            if (!isFreeMultiplayer)
             {
                 if (RaceTiming.Instance.playerCarController.blewUp)
                 {
@@ -472,34 +472,34 @@ public class DisplayResults : MonoBehaviour
                     int sponsLeft = -1;
                     int hireLeft = -1;
 
-                    for (int loop = GameState.currentRace.id; loop < (Race.CareerRaces.Length); loop++)
+                    for (int raceIndex = GameState.currentRace.id; raceIndex < (Race.CareerRaces.Length); raceIndex++)
                     {
-                        if (Race.CareerRaces[loop].type == RaceType.HIREDGUN)
+                        if (Race.CareerRaces[raceIndex].type == RaceType.HIREDGUN)
                         {
-                            if (Race.CareerRaces[loop].groupID == GameState.currentRace.groupID)
+                            if (Race.CareerRaces[raceIndex].groupID == GameState.currentRace.groupID)
                             {
                                 if (hireLeft == -1)
                                 {
-                                    hireLeft = loop - GameState.currentRace.id;
+                                    hireLeft = raceIndex - GameState.currentRace.id;
                                 }
                             }
                         }
 
-                        if (Race.CareerRaces[loop].type == RaceType.CHAMPIONSHIP)
+                        if (Race.CareerRaces[raceIndex].type == RaceType.CHAMPIONSHIP)
                         {
-                            if (Race.CareerRaces[loop].groupID == GameState.currentRace.groupID)
+                            if (Race.CareerRaces[raceIndex].groupID == GameState.currentRace.groupID)
                             {
-                                champsLeft = loop - GameState.currentRace.id + 1;
+                                champsLeft = raceIndex - GameState.currentRace.id + 1;
                             }
                         }
 
-                        if (Race.CareerRaces[loop].type == RaceType.SPONSORSHIP)
+                        if (Race.CareerRaces[raceIndex].type == RaceType.SPONSORSHIP)
                         {
-                            if (Race.CareerRaces[loop].groupID == GameState.currentRace.groupID)
+                            if (Race.CareerRaces[raceIndex].groupID == GameState.currentRace.groupID)
                             {
                                 if (sponsLeft == -1)
                                 {
-                                    sponsLeft = loop - GameState.currentRace.id;
+                                    sponsLeft = raceIndex - GameState.currentRace.id;
                                 }
                             }
                         }
@@ -556,36 +556,36 @@ public class DisplayResults : MonoBehaviour
                     margin.text = "DQ";
                 }
 
-                int payMCash = GameState.currentRace.calculatedPayout;
+                int amountLost = GameState.currentRace.calculatedPayout;
 
                 if (GameState.IsMember)
-                    payMCash = Mathf.RoundToInt(payMCash * 0.8f);
+                    amountLost = Mathf.RoundToInt(amountLost * 0.8f);
 
                 wonLost.text = "You lost!";
                 sponsorBonus.text = "---";
 
-                if (timeslips[theirIdx].finishTime < 5.000f) //indicates a loss with a DQ or red light.
+                if (timeslips[opponentLaneIndex].finishTime < 5.000f) //indicates a loss with a DQ or red light.
                 {
                     wonLost.text = "You won!";
                     payout.text = GameState.currentRace.calculatedPayout.ToString("$0,0");
                     totalWinnings.text = GameState.currentRace.calculatedPayout.ToString("$0,0");
                     GameState.AddCash((long)GameState.currentRace.calculatedPayout + (long)Utility.MemberDiscount(GameState.currentRace.calculatedPayout));
                 }
-                else if (payMCash <= GameState.Cash)
+                else if (amountLost <= GameState.Cash)
                 {
-                    totalWinnings.text = "-" + payMCash.ToString("$0,0");
-                    payout.text = "-" + payMCash.ToString("$0,0");
+                    totalWinnings.text = "-" + amountLost.ToString("$0,0");
+                    payout.text = "-" + amountLost.ToString("$0,0");
                     // Don't substract here, it is done when the race starts
                 }
                 else //then go into debt
                 {
-                    totalWinnings.text = "-" + Utility.CashCostToGoldCost(payMCash) + "g";
-                    payout.text = "-" + Utility.CashCostToGoldCost(payMCash) + "g";
+                    totalWinnings.text = "-" + Utility.CashCostToGoldCost(amountLost) + "g";
+                    payout.text = "-" + Utility.CashCostToGoldCost(amountLost) + "g";
                 }
             }
             else
             {
-                if (RaceTiming.Instance.disqualified[theirIdx])
+                if (RaceTiming.Instance.disqualified[opponentLaneIndex])
                 {
                     margin.text = "DQ";
                 }
@@ -610,9 +610,9 @@ public class DisplayResults : MonoBehaviour
         {
             wonLost.text = "Nice run!";
             sponsorBonus.text = "---";
-            payout.text = 100.ToString("$0,0");
-            GameState.AddCash(100);
-            totalWinnings.text = 100.ToString("$0,0");
+            payout.text = GameState.TUNE_PAYOUT.ToString("$0,0");
+            GameState.AddCash(GameState.TUNE_PAYOUT);
+            totalWinnings.text = GameState.TUNE_PAYOUT.ToString("$0,0");
         }
         else
         {
@@ -656,16 +656,16 @@ public class DisplayResults : MonoBehaviour
                 DataStore.GetInt("Sponsor_LanmeTor.com") > 0 ||
                 DataStore.GetInt("Sponsor_TorveTro") > 0)
             {
-                int spon = DataStore.GetInt("Sponsor_TorveTro.com") +
+                int sponsorTotal = DataStore.GetInt("Sponsor_TorveTro.com") +
                     DataStore.GetInt("Sponsor_LanmeTor.com") +
                     DataStore.GetInt("Sponsor_TorveTro");
 
                 if (GameState.IsMember)
-                    spon = Mathf.RoundToInt(spon * 1.1f);
+                    sponsorTotal = Mathf.RoundToInt(sponsorTotal * 1.1f);
 
-                total += spon;
+                total += sponsorTotal;
 
-                sponsorBonus.text = spon.ToString("$0");
+                sponsorBonus.text = sponsorTotal.ToString("$0");
             }
             else
             {

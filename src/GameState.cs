@@ -140,8 +140,8 @@ public class GameState
                 return 0;
             }
 
-            int enginestate = DataStore.GetInt(CurrentVehicle.resourceName + "_EngineState", 20);
-            return Mathf.Clamp(enginestate, 0, 20);
+            int engineState = DataStore.GetInt(CurrentVehicle.resourceName + "_EngineState", 20);
+            return Mathf.Clamp(engineState, 0, 20);
 		}
 		set { DataStore.SetInt(CurrentVehicle.resourceName + "_EngineState", Mathf.Clamp(value, 0, 20)); }
 	}
@@ -160,11 +160,11 @@ public class GameState
 	}
 
 	public static float TireStatePercentage {
-		get { return (MAX_STRENGTH + TireState) / 100f; }
+		get { return (80 + TireState) / 100f; }
 		}
 	
 	public static float EngineStatePercentage {
-		get { return (MAX_STRENGTH + EngineState) / 100f; }
+		get { return (80 + EngineState) / 100f; }
 		}
 
 	public static int RepairCosts {
@@ -181,7 +181,7 @@ public class GameState
 			if( multiplier == 16 ) multiplier = 14;
             if (totalHealth == 200) return 0;
 			var health = 200;
-			if (totalHealth > health - 5) return Mathf.Min(TUNE_PAYOUT * multiplier, TUNE_PAYOUT);
+			if (totalHealth > health - 5) return Mathf.Min(100 * multiplier, 100);
 			health = health - 5;
 			if (totalHealth > health - 5) return Mathf.Min(120 * multiplier, 120); 
 			health = health - 5;

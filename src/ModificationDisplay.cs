@@ -121,10 +121,10 @@ public class ModificationDisplay : MonoBehaviour, IListItem {
 		
 		// Bars are normalised to fixed ranges: power 300–565, grip 2–5, weight 1000–1300, strength
 		// 40–80. For example, power 432.5 gives 0.5.
-		power.value = (totalPower - 300) / 265;
-		grip.value = (totalGrip - 2) / 3;
-		weight.value = (totalWeight - 1000) / 300; //1000 to 1300
-		strength.value = (totalStrength - 40) / 40; 
+		power.value = (totalPower - GameState.MIN_POWER) / (GameState.MAX_POWER - GameState.MIN_POWER);
+		grip.value = (totalGrip - GameState.MIN_GRIP) / (GameState.MAX_GRIP - GameState.MIN_GRIP);
+		weight.value = (totalWeight - GameState.MIN_WEIGHT) / (GameState.MAX_WEIGHT - GameState.MIN_WEIGHT);
+		strength.value = (totalStrength - GameState.MIN_STRENGTH) / (GameState.MAX_STRENGTH - GameState.MIN_STRENGTH); 
 		
 		/*
 		 * If the purchased modification is already installed,
@@ -162,21 +162,21 @@ public class ModificationDisplay : MonoBehaviour, IListItem {
 			}
 						
 			//Setup primary bar 
-			float newVal = ((totalPower + (totalPower * ((float)modification.power / 100f)) - 300) / 265);
+			float newVal = ((totalPower + (totalPower * (modification.power / 100f)) - GameState.MIN_POWER) / (GameState.MAX_POWER - GameState.MIN_POWER));
 			newPower.value = newVal;
 			powerAddition.text = "+" + Mathf.RoundToInt(modification.power).ToString() + "%";
 			
-			newVal = ((totalGrip + (totalGrip * ((float)modification.grip / 100f)) - 2) / 3);
+			newVal = ((totalGrip + (totalGrip * (modification.grip / 100f)) - GameState.MIN_GRIP) / (GameState.MAX_GRIP - GameState.MIN_GRIP));
 			newGrip.value = newVal;
 			gripAddition.text = "+" + Mathf.RoundToInt(modification.grip).ToString() + "%";
 			
 			// Weight is the one stat where the modification percentage is subtracted; a 10% cut on
 			// 1200 gives 1080, or 0.267 on the bar.
-			newVal = ((totalWeight - (totalWeight * ((float)modification.weight / 100f)) - 1000) / 300);
+			newVal = ((totalWeight - (totalWeight * (modification.weight / 100f)) - GameState.MIN_WEIGHT) / (GameState.MAX_WEIGHT - GameState.MIN_WEIGHT));
 			newWeight.value = newVal;
 			weightRemoval.text = "-" + Mathf.RoundToInt(modification.weight).ToString() + "%";
 				
-			newVal = ((totalStrength + (totalStrength * ((float)modification.strength / 100f)) - 40) / 40);
+			newVal = ((totalStrength + (totalStrength * (modification.strength / 100f)) - GameState.MIN_STRENGTH) / (GameState.MAX_STRENGTH - GameState.MIN_STRENGTH));
 			newStrength.value = newVal;
 			strengthAddition.text = "+" + Mathf.RoundToInt(modification.strength).ToString() + "%";
 		}

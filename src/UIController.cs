@@ -9,11 +9,11 @@ public class UIController : MonoBehaviour
     public float cameraShakeDuration = 2f;
     private void Start()
     {
-        AdmobAd.Instance().Init(null, "ADMOB_AD_UNIT_ID_1", (string)null, "ADMOB_AD_UNIT_ID_2", (string)null, (string)null, false);
+        AdmobAd.Instance().Init(null, "ADMOB_AD_UNIT_ID_1", null, "ADMOB_AD_UNIT_ID_2", null, null, false);
         AdmobAd.Instance().LoadInterstitialAd(true);
         Advertisement.Initialize("UNITY_ADS_GAME_ID", false);
         Advertisement.allowPrecache = true;
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         timing.RaceComplete += HandleRaceComplete;
         Instance = this;
         ShowScreen("Main");
@@ -166,13 +166,11 @@ public class UIController : MonoBehaviour
 
         if (show && shiftLight.color.a == 0)
         {
-            Color c = new Color(shiftLight.color.r, shiftLight.color.g, shiftLight.color.b, 1f);
-            shiftLight.color = c;
+            shiftLight.color = new Color(shiftLight.color.r, shiftLight.color.g, shiftLight.color.b, 1f);
         }
         else if (!show && shiftLight.color.a == 1)
         {
-            Color c = new Color(shiftLight.color.r, shiftLight.color.g, shiftLight.color.b, 0f);
-            shiftLight.color = c;
+            shiftLight.color = new Color(shiftLight.color.r, shiftLight.color.g, shiftLight.color.b, 0f);
         }
     }
 
@@ -185,13 +183,11 @@ public class UIController : MonoBehaviour
 
         if (show && tractionControl.color.a == 0)
         {
-            Color c = new Color(tractionControl.color.r, tractionControl.color.g, tractionControl.color.b, 1f);
-            tractionControl.color = c;
+            tractionControl.color = new Color(tractionControl.color.r, tractionControl.color.g, tractionControl.color.b, 1f);
         }
         else if (!show && tractionControl.color.a == 1)
         {
-            Color c = new Color(tractionControl.color.r, tractionControl.color.g, tractionControl.color.b, 0f);
-            tractionControl.color = c;
+            tractionControl.color = new Color(tractionControl.color.r, tractionControl.color.g, tractionControl.color.b, 0f);
         }
     }
 
@@ -424,12 +420,12 @@ public class UIController : MonoBehaviour
     public bool MultipleCars()
     {
         int playerCount = 0;
-        foreach (Transform obj in Instance.track.transform)
+        foreach (Transform child in Instance.track.transform)
         {
             // Counts the bikes on track by their MobileCarControllerProxy; more than one means an
             // opponent is present.
-            if (obj != null) {
-                MobileCarControllerProxy carController = obj.GetComponent<MobileCarControllerProxy>();
+            if (child != null) {
+                MobileCarControllerProxy carController = child.GetComponent<MobileCarControllerProxy>();
                 if (carController != null)
                 {
                     playerCount++;
@@ -441,10 +437,10 @@ public class UIController : MonoBehaviour
 
     public void ClearCars()
     {
-        foreach (Transform obj in Instance.track.transform)
+        foreach (Transform child in Instance.track.transform)
         {
-            if (obj != null) {
-                MobileCarControllerProxy carController = obj.GetComponent<MobileCarControllerProxy>();
+            if (child != null) {
+                MobileCarControllerProxy carController = child.GetComponent<MobileCarControllerProxy>();
                 if (carController != null)
                 {
                     carController.Destroy();
@@ -718,19 +714,18 @@ public class UIController : MonoBehaviour
 
     public void ShowVehicle()
     {
-        bool owned = false;
+        bool isCurrentVehicle = false;
         
         lobbyBiker.SetActive(true);
         turnTable.SetActive(true);
 
-        // Here "owned" means the shown bike is the active bike; only then are the repair and color
-        // controls shown.
+        // The repair and color controls are shown only for the active bike.
         if (GameState.CurrentVehicle != null && Vehicle.Vehicles[vehicleIndex].resourceName == GameState.CurrentVehicle.resourceName)
         {
-            owned = true;
+            isCurrentVehicle = true;
         }
-        repairSection.SetActive(owned);
-        colorPicker.SetActive(owned);
+        repairSection.SetActive(isCurrentVehicle);
+        colorPicker.SetActive(isCurrentVehicle);
 
         if (vehicles[vehicleIndex] == null)
         {
@@ -769,7 +764,7 @@ public class UIController : MonoBehaviour
 			{
 				style.showWheelieBars = false;
 				style.SetAccessories(Style.Translate(style, null), false);
-                style.SetColor(new Color(0, 0, 0));
+                style.SetColor(Color.black);
 				SetColor(Vehicle.Vehicles[vehicleIndex].color);
 			}
         }
@@ -833,11 +828,11 @@ public class UIController : MonoBehaviour
 
     public void SetVehicleInfo()
     {
-        bool owned = false;
+        bool isCurrentVehicle = false;
 
         if (GameState.CurrentVehicle != null && Vehicle.Vehicles[vehicleIndex].resourceName == GameState.CurrentVehicle.resourceName)
         {
-            owned = true;
+            isCurrentVehicle = true;
             engineState.text = Mathf.RoundToInt(GameState.EngineStatePercentage * 100).ToString() + "%";
             tiresState.text = Mathf.RoundToInt(GameState.TireStatePercentage * 100).ToString() + "%";
             repairCost.text = GameState.RepairCosts.ToString("$0");
@@ -849,10 +844,10 @@ public class UIController : MonoBehaviour
         // The sliders map each stat onto the 0-1 range. For example, power 300 gives 0 and 565
         // gives 1; grip 2 gives 0 and 5 gives 1; weight 1000 gives 0 and 1300 gives 1; strength 40
         // gives 0 and 80 gives 1.
-        vehiclePower.value = (vehicle.TotalPower - 300f) / 265f;
-        vehicleGrip.value = (vehicle.TotalGrip - 2f) / 3f;
-        vehicleWeight.value = (vehicle.TotalWeight - 1000f) / 300f;
-        vehicleStrength.value = (vehicle.TotalStrength - 40f) / 40f;
+        vehiclePower.value = (vehicle.TotalPower - GameState.MIN_POWER) / (GameState.MAX_POWER - GameState.MIN_POWER);
+        vehicleGrip.value = (vehicle.TotalGrip - GameState.MIN_GRIP) / (GameState.MAX_GRIP - GameState.MIN_GRIP);
+        vehicleWeight.value = (vehicle.TotalWeight - GameState.MIN_WEIGHT) / (GameState.MAX_WEIGHT - GameState.MIN_WEIGHT);
+        vehicleStrength.value = (vehicle.TotalStrength - GameState.MIN_STRENGTH) / (GameState.MAX_STRENGTH - GameState.MIN_STRENGTH);
         vehicleClass.text = ((VehicleClass.Classification)vehicle.vehicleClass).ToString();
 
         if (GameState.CurrentVehicle != null && vehicle.resourceName == GameState.CurrentVehicle.resourceName)
@@ -885,13 +880,13 @@ public class UIController : MonoBehaviour
             activateVehicle.SetActive(false);
             // The price shown is the member-discounted cost, so it matches the amount BuyVehicle
             // charges.
-            int cost = Mathf.RoundToInt((float)Utility.MemberDiscount(vehicle.cost));
+            int cost = Utility.MemberDiscount(vehicle.cost);
             vehicleCostCash.text = cost.ToString("$0,0");
             vehicleCostGold.text = Utility.CashCostToGoldCost(cost).ToString();
         }
 
-        colorPicker.SetActive(owned);
-        repairSection.SetActive(owned);
+        colorPicker.SetActive(isCurrentVehicle);
+        repairSection.SetActive(isCurrentVehicle);
         ChangeRiderMaterial(vehicle.riderMaterial);
     }
 
@@ -928,12 +923,12 @@ public class UIController : MonoBehaviour
         }
     }
 
-    public void ShowScreen(string name)
+    public void ShowScreen(string screenName)
     {
         
         foreach(GameObject window in screens)
         {
-            if (window.name == name)
+            if (window.name == screenName)
             {
                 ShowScreen(window, true, true, true, true);
                 break;
@@ -941,11 +936,11 @@ public class UIController : MonoBehaviour
         }
     }
 
-    public void ShowScreen(string name, bool hideAll, bool showHeader, bool showTopHeader, bool showBackground)
+    public void ShowScreen(string screenName, bool hideAll, bool showHeader, bool showTopHeader, bool showBackground)
     {
         foreach(GameObject window in screens)
         {
-            if (window.name == name)
+            if (window.name == screenName)
             {
                 ShowScreen(window, hideAll, showHeader, showTopHeader, showBackground);
                 break;

@@ -109,8 +109,7 @@ public class Vehicle
 					colors[2] = "biker_pink";
 					colors[3] = "biker_purple";
 					colors[4] = "biker_red";
-				int randomNumber = Random.Range(0, colors.Length);
-				return colors[randomNumber];
+				return colors[Random.Range(0, colors.Length)];
 			}
 		}
 
@@ -139,15 +138,14 @@ public class Vehicle
 	/// 11500.
 	/// </summary>
 	public float MaxRevs() {
-		float displeacement = (TotalStrength - baseStrength);
+		float strengthOffset = (TotalStrength - baseStrength);
 		if ( TotalStrength == baseStrength ) {
-			displeacement = TotalStrength - 50;
+			strengthOffset = TotalStrength - 50;
 		}
 		float maxRPM = 12500;
 		float minRPM = 10000;
-		float additional = maxRPM - minRPM;
-		float rpm = minRPM + additional * (displeacement / 50);
-		return rpm;
+		float rpmRange = maxRPM - minRPM;
+		return minRPM + rpmRange * (strengthOffset / 50);
 	}
 
 	public void Save()
@@ -168,7 +166,7 @@ public class Vehicle
 			modlist += (i<vehicle.modifications.Length-1) ? "|" : string.Empty;
 		}
 		DataStore.SetInt( vehicle.resourceName, vehicle.isOwned ? 1 : 0 );
-		DataStore.SetString( vehicle.resourceName+"Modifications", modlist.ToString() );
+		DataStore.SetString( vehicle.resourceName+"Modifications", modlist );
 		DataStore.SetInt( vehicle.resourceName+"MaterialIndex", vehicle.mainMaterialIndex );
 		DataStore.SetString( vehicle.resourceName+"Color", vehicle.color.r + "|" + vehicle.color.g + "|" + vehicle.color.b );
 		DataStore.SetString( vehicle.resourceName+"Tune", vehicle.tune.Serialized );
@@ -242,15 +240,15 @@ public class Vehicle
 		vehicle.hasTurbo = false;
 		vehicle.hasWheelieBar = false;
 
-		vehicle.isOwned = ( isOwnedState == 1 ) ? true : false;
+		vehicle.isOwned = isOwnedState == 1;
 		vehicle.tune.LoadDefaults();
 		vehicle.tune = new TuneTable( DataStore.GetString( vehicle.resourceName+"Tune", string.Empty ) );
 		vehicle.dialIn = dial;
 
-		string[] colors = serializedColor.Split( new char[] { '|' } );
-		if ( colors.Length == 3 ) {
+		string[] rgb = serializedColor.Split( new char[] { '|' } );
+		if ( rgb.Length == 3 ) {
 			// float.Parse uses the current culture, and the default "0|0|0" gives black in any culture.
-			vehicle.color = new Color(float.Parse( colors[0] ), float.Parse( colors[1] ), float.Parse( colors[2] ));
+			vehicle.color = new Color(float.Parse( rgb[0] ), float.Parse( rgb[1] ), float.Parse( rgb[2] ));
 		}
 		if ( mods != string.Empty )
 		{
@@ -262,10 +260,10 @@ public class Vehicle
 				// Tokens of two characters or fewer are skipped, and their slots keep id 0 and
 				// status 0.
 				if ( tokens[i].Length > 2 ) {
-					string[] ids_enabled = tokens[i].Split( new char[] { ',' } );
-					int modid = int.Parse( ids_enabled[0] );
+					string[] idAndStatus = tokens[i].Split( new char[] { ',' } );
+					int modid = int.Parse( idAndStatus[0] );
 					vehicle.modifications[i] = modid;
-					if (ids_enabled[1] != "1")
+					if (idAndStatus[1] != "1")
 					{
 						vehicle.modificationStatus[i] = 0;
 					}
@@ -307,7 +305,7 @@ public class Vehicle
 						{
 							vehicle.tires = "Race Slick";
 						}
-						vehicle.modificationStatus[i] = 1;
+						vehicle.modificationStatus[i] = (int)ModificationStatus.INSTALLED;
 					}
 				}
 			}
@@ -318,9 +316,7 @@ public class Vehicle
 	{
 		// Reloads from storage first, so unsaved in-memory changes are dropped from the output.
 		LoadUserData();
-		string colors = string.Empty;
-		colors = color.r.ToString(CultureInfo.InvariantCulture) + "," + color.g.ToString(CultureInfo.InvariantCulture) + "," + color.b.ToString(CultureInfo.InvariantCulture);
-		string serialized = colors;
+		string serialized = color.r.ToString(CultureInfo.InvariantCulture) + "," + color.g.ToString(CultureInfo.InvariantCulture) + "," + color.b.ToString(CultureInfo.InvariantCulture);
 		serialized += "|";
 		serialized += mainMaterialIndex;
 		serialized += "|";
@@ -457,7 +453,7 @@ public class Vehicle
 				}
 			}
 			// Capped at 80, which also limits MaxRevs.
-			return Mathf.Min( 80, str );
+			return Mathf.Min( GameState.MAX_STRENGTH, str );
 		}
 	}
 
@@ -492,7 +488,7 @@ public class Vehicle
 					wgt -= ( wgt * ( Modification.Modifications[modifications[i]].weight / 100f ) );
 				}
 			}
-			return Mathf.Max( wgt, 1000 );
+			return Mathf.Max( wgt, GameState.MIN_WEIGHT );
 		}
 	}
 
@@ -511,7 +507,7 @@ public class Vehicle
 			}
 		}
 		// Clamped to 0–5 here, but TotalGrip only caps the top.
-		return Mathf.Clamp( grip, 0f, 5f );
+		return Mathf.Clamp( grip, 0f, GameState.MAX_GRIP );
 	}
 
 	public float TotalGrip
@@ -526,7 +522,7 @@ public class Vehicle
 					grip += ( grip * ( Modification.Modifications[modifications[i]].grip / 100f ) );
 				}
 			}
-			return Mathf.Min( grip, 5f );
+			return Mathf.Min( grip, GameState.MAX_GRIP );
 		}
 	}
 
@@ -540,7 +536,7 @@ public class Vehicle
 		modifications.CopyTo( tmp, 0 );
 		modificationStatus.CopyTo( tmpStatus, 0 );
 		tmp[tmp.Length-1] = id;
-		tmpStatus[tmp.Length-1] = ( ( installed == true ) ? 1 : 0 );
+		tmpStatus[tmp.Length-1] = ( ( installed == true ) ? (int)ModificationStatus.INSTALLED : 0 );
 		modifications = tmp;
 		modificationStatus = tmpStatus;
 		Save();
@@ -614,7 +610,7 @@ public class Vehicle
 		{
 			if ( modifications[i] == id )
 			{
-				modificationStatus[i] = 1;
+				modificationStatus[i] = (int)ModificationStatus.INSTALLED;
 			}
 		}
 		Save();
@@ -631,7 +627,7 @@ public class Vehicle
 	{
 		for (int i=0; i<modifications.Length; i++)
 		{
-			if ( modifications[i] == id && modificationStatus[i] == 1 )
+			if ( modifications[i] == id && modificationStatus[i] == (int)ModificationStatus.INSTALLED )
 			{
 				return true;
 			}
