@@ -16,6 +16,6 @@ public class CareerRaceListHandler : MonoBehaviour {
 
 	public void Populate(int groupID) {
 		// Locked races get a panel too; each panel shows its own lock.
-		list.Instantiate (panelPrefab, (object[])Race.GroupRaces (groupID));
+		list.Instantiate (panelPrefab, Race.GroupRaces (groupID));
 	}
 }

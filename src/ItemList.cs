@@ -145,8 +145,7 @@ public class ItemList : MonoBehaviour {
 			{
 				for(int j = 0; j < recycleCount && j < dataItems.Length; j++)
 				{
-					GameObject go = (GameObject)Instantiate(itemTemplatePrefab);
-					items[j] = go;
+					items[j] = (GameObject)Instantiate(itemTemplatePrefab);
 				}
 			}
 			

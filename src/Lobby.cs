@@ -142,9 +142,9 @@ public class Lobby : MonoBehaviour {
 	
 	private void ClearOldRaces()
 	{
-		foreach(GameObject race in currentRaces)
+		foreach(GameObject raceLine in currentRaces)
 		{
-			Destroy(race);
+			Destroy(raceLine);
 		}
 		
 		currentRaces = new GameObject[0];
@@ -152,15 +152,15 @@ public class Lobby : MonoBehaviour {
 	
 	private void AddRace(Race race)
 	{
-		GameObject newRace = (GameObject)Instantiate(raceLineTemplate);
+		GameObject raceLine = (GameObject)Instantiate(raceLineTemplate);
 		
-		newRace.GetComponent<MultiplayerRaceLine>().Populate(race);
+		raceLine.GetComponent<MultiplayerRaceLine>().Populate(race);
 		
-		newRace.transform.parent = grid.transform;
-		newRace.transform.localScale = new Vector3(1,1,1);
-		newRace.transform.localPosition = Vector3.zero;
+		raceLine.transform.parent = grid.transform;
+		raceLine.transform.localScale = new Vector3(1,1,1);
+		raceLine.transform.localPosition = Vector3.zero;
 		
-		currentRaces = Utility.AddToGameObjectArray( newRace, currentRaces);
+		currentRaces = Utility.AddToGameObjectArray( raceLine, currentRaces);
 		
 	}
 }

@@ -142,8 +142,8 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 					password = Utility.RandomString(6);
 					isUnique = true;
 					foreach (RoomInfo r in PhotonNetwork.GetRoomList()) {
-						string p = (string)r.customProperties["password"];
-						if (p == password) {
+						string roomPassword = (string)r.customProperties["password"];
+						if (roomPassword == password) {
 							isUnique = false;
 							Debug.Log("Password in use.");
 						}
@@ -217,9 +217,9 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 				newRace.hostedByMember = (bool)r.customProperties["isMember"];
 				
 				try { 
-					string c = (string)r.customProperties["color"]; // color
-					if( c != null ) {
-						string[] vals = c.Split(new char[] { ',' });
+					string colorText = (string)r.customProperties["color"];
+					if( colorText != null ) {
+						string[] vals = colorText.Split(new char[] { ',' });
 						newRace.opponentColor = new Color(float.Parse(vals[0], CultureInfo.InvariantCulture), float.Parse(vals[1], CultureInfo.InvariantCulture), float.Parse(vals[2], CultureInfo.InvariantCulture));
 					}
 				} catch (UnityException u) {
@@ -278,34 +278,34 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 			if (this.networkCar != null) {
 				Debug.Log(networkCarStyle);
 				string[] carData = networkCarStyle.Split(new char[] { '|' });
-				ApplyVehicleStyle cg = this.networkCar.gameObject.GetComponent<ApplyVehicleStyle>();
-				if (cg != null && carData.Length > 5) {
-					Style s = new Style();
-					s.HasWheelieBar = System.Boolean.Parse(carData[7]);
+				ApplyVehicleStyle opponentStyle = this.networkCar.gameObject.GetComponent<ApplyVehicleStyle>();
+				if (opponentStyle != null && carData.Length > 5) {
+					Style style = new Style();
+					style.HasWheelieBar = System.Boolean.Parse(carData[7]);
 					
 					string[] vals = carData[2].Split(new char[] { ',' });
-					s.Color = new Color(float.Parse(vals[0], CultureInfo.InvariantCulture), float.Parse(vals[1], CultureInfo.InvariantCulture), float.Parse(vals[2], CultureInfo.InvariantCulture));
+					style.Color = new Color(float.Parse(vals[0], CultureInfo.InvariantCulture), float.Parse(vals[1], CultureInfo.InvariantCulture), float.Parse(vals[2], CultureInfo.InvariantCulture));
 					
 					if (carData.Length > 11) {
-						s.Hood = carData[10];
-						s.Wheels = carData[11];
-						s.Spoiler = carData[12];
-						s.RiderMaterial = carData[14];
+						style.Hood = carData[10];
+						style.Wheels = carData[11];
+						style.Spoiler = carData[12];
+						style.RiderMaterial = carData[14];
 					} else {
-						s.Wheels = null;
+						style.Wheels = null;
 						if (System.Boolean.Parse(carData[3]))
-							s.Hood = "Supercharger";
+							style.Hood = "Supercharger";
 						else
-							s.Hood = null;
-						s.Spoiler = "Stock";
+							style.Hood = null;
+						style.Spoiler = "Stock";
 					}
 					
 					
-					cg.useAlternativeMaterial = true; //just don't use textures!
+					opponentStyle.useAlternativeMaterial = true; //just don't use textures!
 					
-					cg.SetAccessories(s);
+					opponentStyle.SetAccessories(style);
 					
-					cg.ChangeRiderMaterial(s.RiderMaterial);
+					opponentStyle.ChangeRiderMaterial(style.RiderMaterial);
 					
 					carInfo = carData[9] + " on " + carData[8];
 					Debug.Log("Mods: " + carInfo);
@@ -329,15 +329,15 @@ public class MultiplayerManager : Photon.MonoBehaviour {
 			networkPlayerName = "Guest";
 		}
 		
-		string messageOne = "Now racing: " + networkPlayerName;
+		string message = "Now racing: " + networkPlayerName;
 		if( carInfo != string.Empty ) {
-			messageOne += "\r\n" + carInfo;
+			message += "\r\n" + carInfo;
 		}
 		if (carDial > 0 && RaceTiming.Instance.isBracket) {
-			messageOne += "\r\n" + "Dial: " + carDial;
+			message += "\r\n" + "Dial: " + carDial;
 		}
 		
-		UIController.Instance.PopMessage(messageOne);
+		UIController.Instance.PopMessage(message);
 	}
 	
 	public void SetBaseDelay(float baseDelay) {

@@ -90,14 +90,14 @@ public class MultiplayerRaceLine : MonoBehaviour
 			Debug.Log(race.opponentName);
 			Debug.Log(race.opponentResourceName);
 
-			float powerMin = GameState.CurrentVehicle.TotalPower;
+			float totalPower = GameState.CurrentVehicle.TotalPower;
 
 			race.type = RaceType.QUICK;
 			race.opponentSkill = 0.9f;
 
 			if (!race.isBracket)
 			{
-				race.opponentPowerMin = UnityEngine.Random.Range(powerMin * 0.85f, powerMin * 1.0f);
+				race.opponentPowerMin = UnityEngine.Random.Range(totalPower * 0.85f, totalPower * 1.0f);
 			}
 			else
 			{

@@ -172,18 +172,18 @@ public class MultiplayerScreen : Photon.MonoBehaviour
 
 		public string RaceCount (MultiplayerRaceType type)
 		{
-				int c = 0;
+				int count = 0;
 				// Counts only races of the given type that have no password, so private races
 				// never add to the public count.
 				foreach (MultiplayerRace race in GameState.MultiplayerRaces) {
 						if (race.multiplayerRaceType == type) {
 								if (race.password == null || race.password == string.Empty)
-										c++;
+										count++;
 						}
 				}
 		
 				// Zero matches shows "--" rather than "0".
-				return c == 0 ? "--" : c.ToString (); 
+				return count == 0 ? "--" : count.ToString (); 
 		}
 
 }

@@ -212,32 +212,32 @@ public class Race {
 			// Only the look of the opponent is borrowed from a random career race: name, sprite,
 			// colours and poweradder. Skill, vehicle, tree type, location and sponsor stay at
 			// their defaults on the new race.
-			Race oldRace = CareerRaces[Random.Range(0, CareerRaces.Length)];
+			Race careerRace = CareerRaces[Random.Range(0, CareerRaces.Length)];
 			
-			newRace.opponentName = oldRace.opponentName;
-			newRace.opponentResourceName = oldRace.opponentResourceName;
-			newRace.opponentColor = oldRace.opponentColor;
-			newRace.opponentPoweradder = oldRace.opponentPoweradder;
+			newRace.opponentName = careerRace.opponentName;
+			newRace.opponentResourceName = careerRace.opponentResourceName;
+			newRace.opponentColor = careerRace.opponentColor;
+			newRace.opponentPoweradder = careerRace.opponentPoweradder;
 			
-			newRace.opponentRiderColor = oldRace.opponentRiderColor;
+			newRace.opponentRiderColor = careerRace.opponentRiderColor;
 
 				// Worked example: TotalPower 600 gives 600/120 = 5, so the upper bound is 500. The
 				// int overload of Random.Range excludes its maximum, so it returns 100 to 499. The
 				// integer division by 100 drops that to 1 to 4, and multiplying by 100 gives a
 				// payout of 100, 200, 300 or 400 in whole hundreds.
-				newRace.payout = Mathf.RoundToInt(Random.Range(100, 100 *  Mathf.RoundToInt( (GameState.CurrentVehicle.TotalPower/120f) )) / 100) * 100;
+				newRace.payout = (Random.Range(100, 100 *  Mathf.RoundToInt( (GameState.CurrentVehicle.TotalPower/120f) )) / 100) * 100;
 				
 			newRace.calculatedPayout = newRace.payout;
 			
 			
 			// The int overload returns 0 or 1, so roughly half the quick races are brackets.
-			newRace.isBracket = (Random.Range(0,2) == 0) ? false : true;
+			newRace.isBracket = Random.Range(0,2) != 0;
 			if (newRace.isBracket)
 			{
 				// A bracket race keeps the career opponent's own power figures, so its strength
 				// does not follow the player's bike.
-				newRace.opponentPowerBase = oldRace.opponentPowerBase;
-				newRace.opponentPowerMin = oldRace.opponentPowerMin;
+				newRace.opponentPowerBase = careerRace.opponentPowerBase;
+				newRace.opponentPowerMin = careerRace.opponentPowerMin;
 			} else
 			{
 				// A heads-up quick race scales to the player's bike. Base and min are drawn
@@ -325,16 +325,16 @@ public class Race {
 	/// Builds a new borrowed bike for each call, with a fixed base strength that rises with later
 	/// hired-gun races.
 	/// </summary>
-	public static Vehicle HiredGunVehicle(int raceIndex)
+	public static Vehicle HiredGunVehicle(int raceID)
 	{
 		
 		// these must match Race CareerRaces
-		Debug.Log ("Race Index: " + raceIndex);
+		Debug.Log ("Race Index: " + raceID);
 		Vehicle vehicle = null;
 		// The cases are keyed by race id, not array index. Each one matches a HIREDGUN entry in
 		// CareerRaces with that id, such as id 6 at slot 5 and id 13 at slot 12. Adding or
 		// renumbering a hired-gun race needs a matching case here.
-		switch(raceIndex)
+		switch(raceID)
 		{
 		case 6:	// unlocked at completion 8
 			vehicle = new Vehicle("Augusta","Villian", 370, 1150, 4f);
@@ -437,8 +437,7 @@ public class Race {
 	
 	public static Race[] GroupRaces(int groupID)
 	{
-		string s= "RaceGroup: " + groupID;
-		Debug.Log(s);
+		Debug.Log("RaceGroup: " + groupID);
 		Race[] races = new Race[0];
 		// The matches keep CareerRaces order. An unknown group gives an empty array, never null.
 		// The returned elements are the shared cached Race objects.

@@ -48,7 +48,7 @@ public class RaceFilter
 			if (!vehicle.HasModificationInstalled(id)) failsIncludesTests = Utility.AddToIntArray (id, failsIncludesTests);
 		}
 		foreach (int id in cannotHaves) {
-			if (vehicle.HasModificationInstalled(id)) failsExcludesTests = Utility.AddToIntArray (id, failsIncludesTests);
+			if (vehicle.HasModificationInstalled(id)) failsExcludesTests = Utility.AddToIntArray (id, failsExcludesTests);
 		}
 
 		return !(failsIncludesTests.Length > 0 || failsExcludesTests.Length > 0);

@@ -17,6 +17,6 @@ public class RaceGroupListHandler : MonoBehaviour {
 
 	public void Populate() {
 		// Every group gets a panel, locked ones included; locking is shown by each panel itself.
-		list.Instantiate (panelPrefab, (object[])RaceGroup.Groups);
+		list.Instantiate (panelPrefab, RaceGroup.Groups);
 	}
 }

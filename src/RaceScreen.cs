@@ -157,23 +157,23 @@ public class RaceScreen : ScreenController
 			Debug.Log ("Nothing subscribed");
 	}
 
-	public override void ShowScreen (string name)
+	public override void ShowScreen (string screenName)
 	{
 		// Activates only the child whose name matches and deactivates all others. An unknown name
 		// leaves every screen hidden.
-		foreach (GameObject o in screens) {
-			if (o.name == name) {
-				o.SetActive (true);
+		foreach (GameObject screen in screens) {
+			if (screen.name == screenName) {
+				screen.SetActive (true);
 
-				if (o.name == "Career") {
+				if (screen.name == "Career") {
 					ShowRaceGroups ();
 				}
 
-				if (o.name == "QuickRace") {
+				if (screen.name == "QuickRace") {
 					SetupRaces ();
 				}
 
-				if (o.name == "Multiplayer") {
+				if (screen.name == "Multiplayer") {
 					// Connects to Photon only when not already connected, then always resets the
 					// multiplayer menu to its main panel.
 					if (!PhotonNetwork.connected) {
@@ -186,7 +186,7 @@ public class RaceScreen : ScreenController
 				}
 				
 			} else {
-				o.SetActive (false);
+				screen.SetActive (false);
 			}
 
 		}

@@ -218,7 +218,7 @@ public class RaceSetup : MonoBehaviour {
             // is not stronger or the race is a bracket race.
             float newOpponentPower = GameState.currentRace.opponentPowerMin;
 
-            bool dontChangeOpponentWeight = false;
+            bool matchPlayerMass = false;
 
             if (GameState.currentRace.type == RaceType.HIREDGUN)
             {
@@ -255,7 +255,7 @@ public class RaceSetup : MonoBehaviour {
                     newOpponentPower = Mathf.Min( GameState.currentRace.opponentPowerMin * 1.30f , newOpponentPower);
                 }
 
-                dontChangeOpponentWeight = true;
+                matchPlayerMass = true;
             }
 
             Debug.Log("Opponent's Power Range: " + GameState.currentRace.opponentPowerRange);
@@ -267,13 +267,13 @@ public class RaceSetup : MonoBehaviour {
             TuneTable aiTune = TuneTable.GetTune( newOpponentPower );
 
             // Grip varies by up to 10 percent either way from the tune's grip on each setup.
-            float gripJitter = aiTune.grip * Random.Range(0.90f, 1.10f);
+            float jitteredGrip = aiTune.grip * Random.Range(0.90f, 1.10f);
 
             aiCar.GetComponent<Drivetrain>().finalDriveRatio = aiTune.FinalRatio();
 
-            aiCar.GetComponent<Axles>().rearAxle.forwardGripFactor = gripJitter;
-            aiCar.GetComponent<Axles>().rearAxle.wheels[0].forwardGripFactor = gripJitter;
-            aiCar.GetComponent<Axles>().rearAxle.wheels[1].forwardGripFactor = gripJitter;
+            aiCar.GetComponent<Axles>().rearAxle.forwardGripFactor = jitteredGrip;
+            aiCar.GetComponent<Axles>().rearAxle.wheels[0].forwardGripFactor = jitteredGrip;
+            aiCar.GetComponent<Axles>().rearAxle.wheels[1].forwardGripFactor = jitteredGrip;
 
             aiCar.GetComponent<Drivetrain>().maxRPM = aiTune.maxRPM;
 
@@ -283,16 +283,16 @@ public class RaceSetup : MonoBehaviour {
                 aiCar.GetComponent<Rigidbody>().mass = mass;
 
                 Debug.Log("Modifying opponents weight");
-            }else if(dontChangeOpponentWeight) {
+            }else if(matchPlayerMass) {
                 aiCar.GetComponent<Rigidbody>().mass = mass;
             } else {
                 aiCar.GetComponent<Rigidbody>().mass = aiTune.weight;
             }
 
-            aiCarController.originalRearGrip = gripJitter;
+            aiCarController.originalRearGrip = jitteredGrip;
             // Example: skill 0.9 and maxRPM 10100 give a shift point of 0.9 * 10000 = 9000.
-            float aiShiftLightRPM = GameState.currentRace.opponentSkill * (aiTune.maxRPM - 100f);
-            aiCarController.shiftPoints = Mathf.RoundToInt(aiShiftLightRPM);
+            float aiShiftPoint = GameState.currentRace.opponentSkill * (aiTune.maxRPM - 100f);
+            aiCarController.shiftPoints = Mathf.RoundToInt(aiShiftPoint);
             aiCarController.maxReaction = aiTune.reaction;
             aiCarController.launchRPM = aiTune.launchRPM;
 
@@ -379,23 +379,23 @@ public class RaceSetup : MonoBehaviour {
 
     private GameObject CreateTrack(string resourceName)
     {
-        GameObject t = (GameObject)GameObject.Instantiate(Resources.Load(resourceName));
-        t.transform.parent = track.transform;
+        GameObject trackPiece = (GameObject)GameObject.Instantiate(Resources.Load(resourceName));
+        trackPiece.transform.parent = track.transform;
         // Every spawned track piece gets this same uniform scale under the track root.
-        t.transform.localScale = new Vector3(0.9784736f, 0.9784736f, 0.9784736f);
-        t.SetActive(false);
-        return t;
+        trackPiece.transform.localScale = new Vector3(0.9784736f, 0.9784736f, 0.9784736f);
+        trackPiece.SetActive(false);
+        return trackPiece;
     }
     /// <summary>
     /// A piece that already exists is only hidden, and the switch in SetupTrack shows it again. A
     /// missing piece is loaded only when the current location is in trackIDs, so the switch can
     /// dereference a null piece when no id matched.
     /// </summary>
-    private void SetupOrDisableTrack(ref GameObject go, string resourceName, int[] trackIDs)
+    private void SetupOrDisableTrack(ref GameObject trackPiece, string resourceName, int[] trackIDs)
     {
-        if (go != null)
+        if (trackPiece != null)
         {
-            go.SetActive(false);
+            trackPiece.SetActive(false);
         }
         else
         {
@@ -403,7 +403,7 @@ public class RaceSetup : MonoBehaviour {
             {
                 if (GameState.currentRace.locationID == id)
                 {
-                    go = CreateTrack(resourceName);
+                    trackPiece = CreateTrack(resourceName);
                     break;
                 }
             }
@@ -547,7 +547,7 @@ public class RaceSetup : MonoBehaviour {
 
 	private void SetupCars() {
 	    if(GameState.currentRace.type != RaceType.HIREDGUN && GameState.currentRace.type != RaceType.MULTIPLAYER) {
-            playerCar = (GameObject)(GameObject)GameObject.Instantiate((GameObject)Resources.Load(GameState.CurrentVehicle.resourceName));
+            playerCar = (GameObject)GameObject.Instantiate((GameObject)Resources.Load(GameState.CurrentVehicle.resourceName));
         }
         else if(GameState.currentRace.type == RaceType.MULTIPLAYER) {
             // If the bike's resource fails to load over the network, a fixed fallback resource is
@@ -563,7 +563,7 @@ public class RaceSetup : MonoBehaviour {
             // ConfigureCars and SetRedline read it afterwards.
             GameState.CurrentHiredGunVehicle = Race.HiredGunVehicle(GameState.currentRace.id);
 
-            playerCar = (GameObject)(GameObject)GameObject.Instantiate((GameObject)Resources.Load(GameState.CurrentHiredGunVehicle.resourceName));
+            playerCar = (GameObject)GameObject.Instantiate((GameObject)Resources.Load(GameState.CurrentHiredGunVehicle.resourceName));
         }
 
         UIController.Instance.carCameras = playerCar.transform.Find("Cameras");
@@ -602,10 +602,10 @@ public class RaceSetup : MonoBehaviour {
             Utility.RemoveAllComponents(aiCar, true);
             GameObject.Destroy(aiCar.GetComponent<Rigidbody>());
 
-            var cols = aiCar.transform.GetComponentsInChildren<MeshCollider>();
+            var meshColliders = aiCar.transform.GetComponentsInChildren<MeshCollider>();
     
-            foreach(var col in cols) {
-                GameObject.Destroy(col);
+            foreach(var meshCollider in meshColliders) {
+                GameObject.Destroy(meshCollider);
             }
 
             UIController.Instance.replayManagerReplay.replayTarget = aiCar.transform;

@@ -159,13 +159,13 @@ public class Replay : MonoBehaviour {
 		
 		if(replayTarget != null) {
 			
-			Transform dBike = replayTarget.Find("Car/bikerider");
+			Transform bikeRider = replayTarget.Find("Car/bikerider");
 			
-			if(dBike != null) {
+			if(bikeRider != null) {
 				
-				Debug.Log("AnimChildName: " + dBike.name);
+				Debug.Log("AnimChildName: " + bikeRider.name);
 				
-				dBike.animation.Play(animationName);
+				bikeRider.animation.Play(animationName);
 				
 			}else{
 				
@@ -416,11 +416,11 @@ public class Replay : MonoBehaviour {
 					// must be at least 1, because 0 throws DivideByZeroException.
 					if(frame % frameSkip == 0) {
 					
-						string[] parse = line.Split(',');
+						string[] fields = line.Split(',');
 		
-						positions.Add(DeserializePosition(parse));
-						rotations.Add (DeserializeRotation(parse));
-						timeStamps.Add(DeserializeTimeStamp(parse));
+						positions.Add(DeserializePosition(fields));
+						rotations.Add (DeserializeRotation(fields));
+						timeStamps.Add(DeserializeTimeStamp(fields));
 					
 					}
 					

@@ -76,8 +76,7 @@ public class Timeslip
 	/// </summary>
 	public string Serialize()
 	{
-		string serialized = string.Empty;
-		serialized = this.reactionTime.ToString(CultureInfo.InvariantCulture) + "," + this.sixtyFootTime.ToString(CultureInfo.InvariantCulture)
+		return this.reactionTime.ToString(CultureInfo.InvariantCulture) + "," + this.sixtyFootTime.ToString(CultureInfo.InvariantCulture)
 			+ "," + this.trap660Time.ToString(CultureInfo.InvariantCulture) + "," + this.sixSixtyFootTime.ToString(CultureInfo.InvariantCulture)
 			+ "," + this.thousandFootTime.ToString(CultureInfo.InvariantCulture) + "," + this.trap1Time.ToString(CultureInfo.InvariantCulture)
 			+ "," + this.finishTime.ToString(CultureInfo.InvariantCulture) + "," + this.dialTime.ToString(CultureInfo.InvariantCulture)
@@ -85,7 +84,6 @@ public class Timeslip
 			+ "," + this.trap1320MPH.ToString(CultureInfo.InvariantCulture) + "," + this.overUnderTime.ToString(CultureInfo.InvariantCulture)
 			+ "," + this.margin.ToString(CultureInfo.InvariantCulture) + "," + this.won.ToString()
 			+ "," + this.disqualified.ToString();
-		return serialized;
 	}
 
 }

@@ -122,43 +122,43 @@ public class TuneScreen : ScreenController
 		// Reloads the vehicle's stored data so the sliders show the saved tune, not unsaved slider
 		// positions.
 		GameState.CurrentVehicle.LoadUserData ();
-		TuneTable vs = GameState.CurrentVehicle.tune;
+		TuneTable tune = GameState.CurrentVehicle.tune;
 				
-		firstRatio.Value = vs.firstRatio;
-		secondRatio.Value = vs.secondRatio;
-		thirdRatio.Value = vs.thirdRatio;
-		fourthRatio.Value = vs.fourthRatio;
-		fifthRatio.Value = vs.fifthRatio;
-		sixthRatio.Value = vs.sixthRatio;
-		rearRatio.Value = vs.rearRatio;
+		firstRatio.Value = tune.firstRatio;
+		secondRatio.Value = tune.secondRatio;
+		thirdRatio.Value = tune.thirdRatio;
+		fourthRatio.Value = tune.fourthRatio;
+		fifthRatio.Value = tune.fifthRatio;
+		sixthRatio.Value = tune.sixthRatio;
+		rearRatio.Value = tune.rearRatio;
 
 		// Sprocket values are passed through without clamping.
-		frontSprocket.SetValue (vs.frontSprocket);
-		rearSprocket.SetValue (vs.rearSprocket);
+		frontSprocket.SetValue (tune.frontSprocket);
+		rearSprocket.SetValue (tune.rearSprocket);
 
-		launchRPM.Value = vs.launchRPM;
-		revLimiter.Value = vs.maxRPM;
-		tirePSI.Value = vs.tirePSI;
-		rearRebound.Value = vs.rearRebound;
-		rearCompression.Value = vs.rearCompression;
-		rearTravel.Value = vs.rearTravel;
-		rearStiffness.Value = vs.rearStiffness;
-		shiftLight.Value = vs.shiftLight;
-		wheelieBarHeight.Value = vs.wheelieBarHeight;
+		launchRPM.Value = tune.launchRPM;
+		revLimiter.Value = tune.maxRPM;
+		tirePSI.Value = tune.tirePSI;
+		rearRebound.Value = tune.rearRebound;
+		rearCompression.Value = tune.rearCompression;
+		rearTravel.Value = tune.rearTravel;
+		rearStiffness.Value = tune.rearStiffness;
+		shiftLight.Value = tune.shiftLight;
+		wheelieBarHeight.Value = tune.wheelieBarHeight;
 	}
 
-	public override void ShowScreen (string name)
+	public override void ShowScreen (string screenName)
 	{
-		foreach (GameObject o in screens) {
+		foreach (GameObject screen in screens) {
 			// Opening Help refreshes the mechanic block.
-			if (name == "Help") {
+			if (screenName == "Help") {
 				ApplyMechanicBlock ();
 			}
 
-			if (o.name == name)
-				o.SetActive (true);
+			if (screen.name == screenName)
+				screen.SetActive (true);
 			else
-				o.SetActive (false);
+				screen.SetActive (false);
 			
 		}
 	}
@@ -206,22 +206,22 @@ public class TuneScreen : ScreenController
 		
 	public void SaveTune ()
 	{
-		TuneTable vs = new TuneTable ();
-		vs.firstRatio = firstRatio.Value;
-		vs.secondRatio = secondRatio.Value;
-		vs.thirdRatio = thirdRatio.Value;
-		vs.fourthRatio = fourthRatio.Value;
-		vs.fifthRatio = fifthRatio.Value;
-		vs.sixthRatio = sixthRatio.Value;
+		TuneTable tune = new TuneTable ();
+		tune.firstRatio = firstRatio.Value;
+		tune.secondRatio = secondRatio.Value;
+		tune.thirdRatio = thirdRatio.Value;
+		tune.fourthRatio = fourthRatio.Value;
+		tune.fifthRatio = fifthRatio.Value;
+		tune.sixthRatio = sixthRatio.Value;
 
 		// The rear ratio is derived from the sprockets, not from its slider. For example, 40 rear
 		// and 16 front gives 2.5 × 2.5 = 6.25.
 		rearRatio.Value = ((float)rearSprocket.currentValue / (float)frontSprocket.currentValue) * 2.5f;
 
-		vs.rearRatio = rearRatio.Value;
+		tune.rearRatio = rearRatio.Value;
 
-		vs.frontSprocket = frontSprocket.currentValue;
-		vs.rearSprocket = rearSprocket.currentValue;
+		tune.frontSprocket = frontSprocket.currentValue;
+		tune.rearSprocket = rearSprocket.currentValue;
 
 		Debug.Log ("FrontSprocket: " + frontSprocket.currentValue);
 		Debug.Log ("RearSprocket: " + rearSprocket.currentValue);
@@ -229,16 +229,16 @@ public class TuneScreen : ScreenController
 		Debug.Log ("SprocCalcRatio: " + rearSprocket.currentValue / frontSprocket.currentValue);
 
 		// Launch RPM and shift light are stored as whole numbers.
-		vs.launchRPM = Mathf.RoundToInt (launchRPM.Value);
-		vs.maxRPM = revLimiter.Value;
-		vs.tirePSI = tirePSI.Value;
-		vs.rearRebound = rearRebound.Value;
-		vs.rearCompression = rearCompression.Value;
-		vs.rearTravel = rearTravel.Value;
-		vs.rearStiffness = rearStiffness.Value;
-		vs.shiftLight = Mathf.RoundToInt (shiftLight.Value);
-		vs.wheelieBarHeight = wheelieBarHeight.Value;
-		GameState.CurrentVehicle.tune = vs;
+		tune.launchRPM = Mathf.RoundToInt (launchRPM.Value);
+		tune.maxRPM = revLimiter.Value;
+		tune.tirePSI = tirePSI.Value;
+		tune.rearRebound = rearRebound.Value;
+		tune.rearCompression = rearCompression.Value;
+		tune.rearTravel = rearTravel.Value;
+		tune.rearStiffness = rearStiffness.Value;
+		tune.shiftLight = Mathf.RoundToInt (shiftLight.Value);
+		tune.wheelieBarHeight = wheelieBarHeight.Value;
+		GameState.CurrentVehicle.tune = tune;
 		GameState.CurrentVehicle.Save ();
 	}
 

@@ -161,10 +161,8 @@ public class TuneTable {
 
 	public float FinalRatioViaSprockets ()
 	{
-		float res = 0f;
 		// Example: 41/17 is about 2.41, times 2.5 gives about 6.03.
-		res = ((float)this.rearSprocket / (float)this.frontSprocket);
-		return res * 2.5f;
+		return ((float)this.rearSprocket / (float)this.frontSprocket) * 2.5f;
 	}
 
 	public float FinalRatio() 

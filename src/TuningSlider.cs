@@ -40,8 +40,7 @@ public class TuningSlider : MonoBehaviour {
 		get { return Mathf.Clamp(minRatio + (range * mySlider.value), minRatio, maxRatio); }
 		set { 
 			// Inverse of the getter. For example, 3.255 maps back to position 0.5.
-			float actualValue = (value - minRatio) / range;
-			mySlider.value = actualValue;
+			mySlider.value = (value - minRatio) / range;
 		}
 	}
 

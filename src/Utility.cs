@@ -81,13 +81,13 @@ public class Utility : MonoBehaviour {
 		GoogleGPGS.Instance().SubmitScore(leaderboardID,  score);
 	}
 	
-	public static MultiplayerRace[] AddToMultiplayerRaceArray(MultiplayerRace go, MultiplayerRace[] array) {
+	public static MultiplayerRace[] AddToMultiplayerRaceArray(MultiplayerRace race, MultiplayerRace[] array) {
 		
 		MultiplayerRace[] newArray = new MultiplayerRace[array.Length + 1];
 		
 		array.CopyTo(newArray, 0);
 		
-		newArray[newArray.Length - 1] = go;
+		newArray[newArray.Length - 1] = race;
 		
 		return newArray;
 		
@@ -180,12 +180,12 @@ public class Utility : MonoBehaviour {
 		}
 			
 		
-		foreach(MonoBehaviour child in gameObject.GetComponents<MonoBehaviour>())
+		foreach(MonoBehaviour component in gameObject.GetComponents<MonoBehaviour>())
 		{
 			//clean up components that aren't required in the replay
-			if(child.GetType() != typeof(ApplyVehicleStyle) && child.GetType() != typeof(WheelieBar) && child.GetType() != typeof(CustomWheel))
+			if(component.GetType() != typeof(ApplyVehicleStyle) && component.GetType() != typeof(WheelieBar) && component.GetType() != typeof(CustomWheel))
 			{
-				GameObject.Destroy(child);
+				GameObject.Destroy(component);
 			}
 			
 		}

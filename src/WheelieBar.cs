@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WheelieBar : MonoBehaviour {
 	
-	private WheelCollider collider;
+	private WheelCollider wheelCollider;
 
 	private float distance = -20;
 	
@@ -39,21 +39,21 @@ public class WheelieBar : MonoBehaviour {
 			return;
 		}
 		
-		if (collider == null) {
+		if (wheelCollider == null) {
 			
-			collider = gameObject.AddComponent<WheelCollider>();
+			wheelCollider = gameObject.AddComponent<WheelCollider>();
 		
 		}
 		
-		collider.mass = 10;
+		wheelCollider.mass = 10;
 		
-		collider.radius = 0.3f;
+		wheelCollider.radius = 0.3f;
 		
-		collider.suspensionDistance = height;
+		wheelCollider.suspensionDistance = height;
 		
 		// The default Distance of -20 puts the contact 20 units behind along local z. Height also
 		// sets the suspension travel.
-		collider.center = new Vector3(0, height, distance);
+		wheelCollider.center = new Vector3(0, height, distance);
 		
 		JointSpring spring = new JointSpring();
 		
@@ -63,35 +63,35 @@ public class WheelieBar : MonoBehaviour {
 		
 		spring.targetPosition = 0;
 		
-		collider.suspensionSpring = spring;
+		wheelCollider.suspensionSpring = spring;
 		
-		WheelFrictionCurve curve = new WheelFrictionCurve();
+		WheelFrictionCurve forwardCurve = new WheelFrictionCurve();
 		
-		curve.extremumSlip = 1;
+		forwardCurve.extremumSlip = 1;
 		
-		curve.extremumValue = 20000;
+		forwardCurve.extremumValue = 20000;
 		
-		curve.asymptoteSlip = 2;
+		forwardCurve.asymptoteSlip = 2;
 		
-		curve.asymptoteValue = 10000;
+		forwardCurve.asymptoteValue = 10000;
 		
-		curve.stiffness = 1;
+		forwardCurve.stiffness = 1;
 		
-		collider.forwardFriction = curve;
+		wheelCollider.forwardFriction = forwardCurve;
 		
-		WheelFrictionCurve curve2 = new WheelFrictionCurve();
+		WheelFrictionCurve sidewaysCurve = new WheelFrictionCurve();
 		
-		curve2.extremumSlip = 1;
+		sidewaysCurve.extremumSlip = 1;
 		
-		curve2.extremumValue = 20000;
+		sidewaysCurve.extremumValue = 20000;
 		
-		curve2.asymptoteSlip = 2;
+		sidewaysCurve.asymptoteSlip = 2;
 		
-		curve2.asymptoteValue = 10000;
+		sidewaysCurve.asymptoteValue = 10000;
 		
-		curve2.stiffness = 1;
+		sidewaysCurve.stiffness = 1;
 		
-		collider.sidewaysFriction = curve2;
+		wheelCollider.sidewaysFriction = sidewaysCurve;
 		
 	}
 	
