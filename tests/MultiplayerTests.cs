@@ -334,9 +334,7 @@ public class MultiplayerTests
 			// With their bike there, the pause screen warns that leaving costs the wager, and it does.
 			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
 			game.Run("tap UIController.ShowScreen Race", "tap RaceScreen.ShowScreen Multiplayer", "wait 1.1");
-			game.Run("tap MultiplayerScreen.ShowHeadsupLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
-			PhotonOtherPlayer.SpawnBike("Bandit", Vector3.zero);
-			game.Run("wait 0.1");
+			JoinAndMeet(game, "Headsup");
 			Assert.False(UIController.Instance.pauseButton.activeSelf);
 			game.Run("tap UIController.PauseGame");
 			Assert.Contains("PauseScreen/QuitWarning/Cost: $500", game.Show());
@@ -347,8 +345,7 @@ public class MultiplayerTests
 			// Their bike goes with them when they leave, and so do the warning and the loss.
 			TheyHost(game, MultiplayerRaceType.HEADS_UP, 500, string.Empty);
 			game.Run("tap UIController.ShowScreen Race", "tap RaceScreen.ShowScreen Multiplayer", "wait 1.1");
-			game.Run("tap MultiplayerScreen.ShowHeadsupLobby", "tap MultiplayerRaceLine.StartRace", "wait 0.1");
-			PhotonOtherPlayer.SpawnBike("Bandit", Vector3.zero);
+			JoinAndMeet(game, "Headsup");
 			PhotonOtherPlayer.Leave();
 			game.Run("wait 0.1", "tap UIController.PauseGame");
 			Assert.DoesNotContain("QuitWarning", game.Show());
